@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Control : MonoBehaviour
+{
+    public GameObject userLogin;
+    public GameObject userPanel;
+}

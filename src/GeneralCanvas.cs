@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GeneralCanvas : MonoBehaviour
+{
+    public GameObject floorPanel;
+    
+    /// <summary>
+    /// Shows or hides the floor panel.
+    /// </summary>
+    public void SetFloorPanel(bool how)
+    {
+        floorPanel.SetActive(how);
+    }
+}

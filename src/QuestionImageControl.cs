@@ -1,0 +1,97 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+/// <summary>
+/// One per scene: downloads a question image from the server and sizes it to fit its parent while
+/// keeping its aspect ratio.
+/// </summary>
+public class QuestionImageControl : MonoBehaviour {
+
+    public GameObject imageGameObject;
+
+    public RectTransform parentTrans;
+    
+    public static QuestionImageControl singleton;
+
+    private Image image;
+
+    private void Awake() {
+        if (singleton == null) {
+            singleton = this;
+        } else {
+            // A second instance destroys itself at once so the static reference keeps pointing to
+            // the first.
+            DestroyImmediate(gameObject);
+        }
+    }
+
+    void Start () {
+        image = imageGameObject.GetComponent<Image>();
+    }
+	
+	public void ChangeImage(Pimages img) {
+        StartCoroutine(DownloadImg(img)); 
+    }
+
+    IEnumerator DownloadImg(Pimages img) {
+        Texture2D t = new Texture2D(1 , 1);
+        string url = IdentificarConexion.singleton.config.host + "/files/image/name/" + img.image_dir + "/" + img.name;
+        // Only spaces are escaped; other characters in names go into the URL as they are.
+        url = url.Replace(" ", "%20");
+        
+        WWW www = new WWW(url);
+        
+        yield return www;
+        
+        // Load errors are not checked. On failure the texture keeps whatever LoadImageIntoTexture
+        // leaves in it.
+        www.LoadImageIntoTexture(t);
+        
+        Sprite sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+        
+        image.sprite = sprite;
+        
+        float aspecto = 0;
+        
+        float height = 0;
+        float width = 0;
+
+        Debug.Log("parentSize");
+        Debug.Log(parentTrans.sizeDelta.x);
+        Debug.Log(parentTrans.sizeDelta.y);
+        
+        // Wide image: fills the parent width and shrinks if the height would overflow. A 400x200
+        // image in a 300x100 parent first gets 300x150, then 200x100.
+        if (t.height < t.width) {
+            aspecto = (float)t.height / (float)t.width;
+            
+            width =  parentTrans.sizeDelta.x ;
+            height  = width * aspecto;
+            if (height > parentTrans.sizeDelta.y) {
+                height = parentTrans.sizeDelta.y;
+                aspecto = (float)t.width / (float)t.height;
+                width = height * aspecto;
+            }
+        } else if (t.height > t.width) {
+            aspecto = (float)t.width / (float)t.height;
+
+            height = parentTrans.sizeDelta.y ;
+            width = height * aspecto ;
+            if (width > parentTrans.sizeDelta.x) {
+                width = parentTrans.sizeDelta.x;
+                aspecto = (float)t.height / (float)t.width;
+                height = width * aspecto;
+            }
+        } else {
+            // Square images use the parent width for both sides, even if the parent is shorter
+            // than it is wide.
+            height = parentTrans.sizeDelta.x;
+            width = parentTrans.sizeDelta.x;
+        }
+        
+        imageGameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+
+    }
+    
+}
