@@ -30,17 +30,14 @@ namespace Example
             Settings = ScriptableObject.CreateInstance<ConfigurationFile>();
             JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Configuracion.json")), Settings);
             if (host != null) Settings.host = host;
-            Engine.RegisterScene("0Escena", Escena0);
-            Engine.RegisterScene("LoginScene", LoginScene);
-            Engine.RegisterScene("StartScene", StartScene);
-            Engine.RegisterScene("LoadingScreen", LoadingScreen);
-            Engine.RegisterScene("MapScene", () => MapScene());
-            Engine.RegisterScene("TowerScene", () => TowerScene());
-            Engine.RegisterScene("SiegeScene", () => SiegeScene());
-            Engine.RegisterScene("AdmissionScene", () => AdmissionScene());
-            Engine.RegisterScene("RankingScene", () => RankingScene());
-            Engine.RegisterScene("InstitutionScene", () => InstitutionScene());
-            Engine.RegisterScene("ArmoryScene", () => ArmoryScene());
+            Action[] builders = { Escena0, LoginScene, StartScene, LoadingScreen, () => MapScene(), () => TowerScene(), () => SiegeScene(),
+                () => AdmissionScene(), () => RankingScene(), () => InstitutionScene(), () => ArmoryScene() };
+            for (int i = 0; i < SceneNames.Length; i++)
+            {
+                Action build = builders[i];
+                string scene = SceneNames[i];
+                Engine.RegisterScene(scene, () => { build(); Decorate(scene); });
+            }
             Engine.LoadNow("0Escena");
             Engine.Frame();
         }
@@ -52,6 +49,8 @@ namespace Example
         static partial void RankingScene();
         static partial void InstitutionScene();
         static partial void ArmoryScene();
+        /// <summary>The motion and look components a scene holds beside its own objects.</summary>
+        static partial void Decorate(string scene);
 
         /// <summary>Runs one command and then one frame (wait runs the frames of its seconds); returns what it prints.</summary>
         public static string Run(string line)
