@@ -211,7 +211,7 @@ namespace Example
                 for (Type type = c.GetType(); type != null && type.Assembly != typeof(object).Assembly && type != typeof(UnityEngine.Object); type = type.BaseType)
                     foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                         sb.Append("    ").Append(f.Name).Append(" = ").Append(Format(f.GetValue(c))).Append('\n');
-                foreach (var p in new[] { "color", "text", "value", "isPlaying", "material" })
+                foreach (var p in new[] { "color", "text", "value", "clip", "isPlaying", "material" })
                 {
                     var prop = c.GetType().GetProperty(p, BindingFlags.Instance | BindingFlags.Public);
                     if (prop != null && (p != "material" || c is Renderer)) sb.Append("    ").Append(p).Append(" = ").Append(Format(p == "material" ? ((Renderer)c).material.color : prop.GetValue(c))).Append('\n');
@@ -225,6 +225,7 @@ namespace Example
             switch (v)
             {
                 case null: return "null";
+                case UnityEngine.Audio.AudioMixer m: return m.name + (m.GetFloat("Volume", out float db) ? " (Volume " + db.ToString("0.##") + " dB)" : "");
                 case UnityEngine.Object o: return o == null ? "null" : o.name;
                 case string s: return "\"" + s + "\"";
                 case IDictionary d: return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + d[k])) + "}";

@@ -59,7 +59,7 @@ public class SoundManager : MonoBehaviour
             if (sceneMusic[i].name.Equals(sceneName))
             {
                 // Matching by clip name avoids restarting music that is already playing; a
-                // different clip is assigned but not started here.
+                // different clip is assigned and started.
                 if (sceneMusic[i].sound.name.Equals(musicSource.clip.name))
                 {
                     if (!musicSource.isPlaying)
@@ -70,6 +70,7 @@ public class SoundManager : MonoBehaviour
                 else
                 {
                     musicSource.clip = sceneMusic[i].sound;
+                    musicSource.Play();
                 }
                 break;
             }

@@ -408,8 +408,6 @@ public class TriviaControl : MonoBehaviour
 		{
 			iPlayer = ControlDB.singleton.player;
 			iUser = ControlDB.singleton.player.user;
-			// Avatar and leyenda are sent in reverse order compared with this class's own
-			// UpdateUserAvatar(avatar, leyenda).
 			ControlDB.singleton.UpdateUserAvatar (leyenda, avatar);
 			bRegistred = true;
 		} else {
@@ -447,7 +445,7 @@ public class TriviaControl : MonoBehaviour
 	{
 		bUpdated = false;
 		if (IdentificarConexion.singleton.conexion) {
-			ControlDB.singleton.UpdateUserAvatar (avatar, leyenda);
+			ControlDB.singleton.UpdateUserAvatar (leyenda, avatar);
 		} else {
 			ControlDB.singleton.UpdateUserOff (iPlayer.coins.ToString(), iPlayer.experience.ToString(), leyenda, avatar);
 			hayCambiosLocales = true;
