@@ -50,7 +50,8 @@ namespace UnityEngine.UI
         public Sprite overrideSprite;
         public Type type;
         public FillMethod fillMethod;
-        public float fillAmount = 1f;
+        float fillAmountValue = 1f;
+        public float fillAmount { get { return fillAmountValue; } set { fillAmountValue = Mathf.Clamp01(value); } }
         public bool preserveAspect;
         public Material material;
     }
