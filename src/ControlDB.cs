@@ -680,7 +680,7 @@ public class ControlDB : MonoBehaviour {
 		}else{
 			ServicesTypes ordenador = configuracion.GetService("TopRegiones");
 			JsonObject<Pregion2[]> respuesta = JsonUtility.FromJson<JsonObject<Pregion2[]>>(ordenador.respuesta);
-			if(respuesta.code == "400"){
+			if(respuesta.code == "200"){
 				topRegiones = respuesta.response;
 				eTopRegiones = tipoEstado.listo;
 			}else{

@@ -13,7 +13,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name;
+        public virtual string name { get; set; }
         public HideFlags hideFlags;
 
         public static bool operator ==(Object a, Object b)
@@ -185,6 +185,8 @@ namespace UnityEngine
         internal GameObject gameObjectRef;
         public GameObject gameObject { get { return gameObjectRef; } }
         public Transform transform { get { return gameObjectRef.transform; } }
+        /// <summary>A component's name is its object's name, as in the engine.</summary>
+        public override string name { get { return gameObjectRef != null ? gameObjectRef.name : base.name; } set { if (gameObjectRef != null) gameObjectRef.name = value; else base.name = value; } }
         public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
         public bool CompareTag(string t) { return gameObjectRef.tag == t; }
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
