@@ -231,6 +231,7 @@ namespace Example
                 case IDictionary d: return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + d[k])) + "}";
                 case IEnumerable e: return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
                 case float f: return f.ToString("0.###");
+                case LayerMask m: return m.value.ToString();
                 default: return v.ToString();
             }
         }
