@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's web requests (UnityWebRequest, WWW, WWWForm) over HttpClient; a
-// request completes inside Send() (or the WWW constructor), so a yield on it resumes at once.
+// request completes inside Send() (or the WWW constructor), so a yield on it resumes in the next frame.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -20,8 +20,10 @@ namespace UnityEngine
         readonly UnityWebRequest request;
         public WWW(string url) { request = UnityWebRequest.Get(url); request.Run(true); }
         public WWW(string url, WWWForm form) { request = UnityWebRequest.Post(url, form); request.Run(true); }
+        readonly int frame = Engine.FrameCount;
         public bool isDone { get { return true; } }
-        public override bool keepWaiting { get { return !isDone; } }
+        /// <summary>As in the engine, a yield on a request resumes in a later frame, never in the one that made it.</summary>
+        public override bool keepWaiting { get { return Engine.FrameCount == frame; } }
         /// <summary>Null on success; set for a failed connection and for an HTTP error status, as the engine's WWW does.</summary>
         public string error { get { return request.error; } }
         public string text { get { return request.downloadHandler.text; } }
