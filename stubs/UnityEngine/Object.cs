@@ -13,7 +13,13 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name;
+        string nameValue;
+        /// <summary>A component's name is its game object's, as in the engine.</summary>
+        public string name
+        {
+            get { return this is Component c && c.gameObjectRef != null ? c.gameObjectRef.nameValue : nameValue; }
+            set { if (this is Component c && c.gameObjectRef != null) c.gameObjectRef.nameValue = value; else nameValue = value; }
+        }
         public HideFlags hideFlags;
 
         public static bool operator ==(Object a, Object b)
