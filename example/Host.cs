@@ -206,7 +206,7 @@ namespace Example
             sb.Append("  position ").Append(t.position).Append(" rotation ").Append(t.eulerAngles).Append(" scale ").Append(t.localScale).Append('\n');
             foreach (var c in go.GetComponents<Component>())
             {
-                if (c is Transform) continue;
+                if (c.GetType() == typeof(Transform)) continue;
                 sb.Append("  ").Append(c.GetType().Name).Append(c is Behaviour b && !b.enabled ? " (disabled)" : "").Append('\n');
                 for (Type type = c.GetType(); type != null && type.Assembly != typeof(object).Assembly && type != typeof(UnityEngine.Object); type = type.BaseType)
                     foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))

@@ -52,12 +52,12 @@ namespace Game.Tests
             {
                 play.Register();
                 Player.singleton.inGameStats.SaveUnlockedTowers(5);
-                Player.singleton.inGameStats.SaveUnlockedRoads(8);
+                Player.singleton.inGameStats.SaveUnlockedRoads(9);
                 play.Restart();
                 play.Run("wait 5");
                 play.Open("MapButton");
-                Assert.False(Tinted(play, "Torre5") || Tinted(play, "Asedio1") || Tinted(play, "CaminoSp0"));
-                Assert.True(Tinted(play, "Asedio2") && Tinted(play, "CaminoSp1"));
+                Assert.False(Tinted(play, "Torre5") || Tinted(play, "Asedio1") || Tinted(play, "CaminoSp1"));
+                Assert.True(Tinted(play, "Asedio2"));
 
                 play.Run("tap Asedio1", "click EnterAsedio1");
                 Assert.Equal("MapScene", play.Scene);
@@ -74,9 +74,9 @@ namespace Game.Tests
                 play.Restart();
                 play.Run("wait 5");
                 play.Open("MapButton");
-                play.Run("tap CaminoSp0", "click EnterCaminoSp0", "wait 2");
+                play.Run("tap CaminoSp1", "click EnterCaminoSp1", "wait 2");
                 Assert.Equal("AdmissionScene", AsyncLoader.sceneToLoad);
-                Assert.Equal(8, Player.singleton.inGameStats.lastRoadPlayer);
+                Assert.Equal(9, Player.singleton.inGameStats.lastRoadPlayer);
                 Assert.Equal(0, Held(play, "Ticket6"));
             }
         }

@@ -116,6 +116,7 @@ namespace Game.Tests
                 play.Run("tap Torre1", "click EnterTorre1", "wait 1", "click Continue", "wait 4");
                 Assert.Equal("MapScene", play.Scene);
                 play.Run("tap Torre4", "click EnterTorre4", "wait 1", "click Continue", "wait 4");
+                Assert.Equal(4, Player.singleton.inGameStats.lastTowerPlayed);
                 const string flag = "¿De qué país es la bandera de la imagen?";
                 for (int i = 0; i < 60 && Question(play) != flag; i++)
                 {
