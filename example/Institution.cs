@@ -6,28 +6,10 @@ namespace Example
     /// the members' houses in rings and the windmill.</summary>
     public static partial class Host
     {
-        const int BuildingLayer = 8, DragLayer = 9, BoundsLayer = 10;
-        const float WorldBound = 30f;
 
         static partial void InstitutionScene()
         {
-            var camera = Obj("InstitutionCamera", new Vector3(0f, 12.34f, -2.13f));
-            camera.tag = "MainCamera";
-            camera.Add<Camera>();
-            var drag = camera.Add<CameraDrag>();
-            drag.dragSpeed = 1f;
-            drag.dragLayers = drag.dragLayersWithoutAll = 1 << DragLayer;
-            drag.outsideLayers = 1 << BoundsLayer;
-            drag.returnToPosition = camera.transform.position;
-            Obj("CameraDragPlane").layer = DragLayer;
-            foreach (var side in new[] { "BoundsNorth", "BoundsSouth", "BoundsEast", "BoundsWest" }) Obj(side).layer = BoundsLayer;
-            PointerAt = at =>
-            {
-                Vector3 c = Camera.main.transform.position;
-                float x = c.x + at.x / 100f, z = c.z + at.y / 100f;
-                return Find(x > WorldBound ? "BoundsEast" : x < -WorldBound ? "BoundsWest" : z > WorldBound ? "BoundsNorth"
-                    : z < -WorldBound ? "BoundsSouth" : "CameraDragPlane");
-            };
+            DraggedWorld("InstitutionCamera", new Vector3(0f, 12.34f, -2.13f), new[] { -30f, -30f, 30f, 30f });
 
             var canvas = Obj("InstitutionCanvas").Add<InstitutionCanvas>();
             canvas.uiLayer = 1 << 5;

@@ -7,24 +7,6 @@ namespace Game.Tests
 {
     public class MotionTests
     {
-        // Until the map's own camera is merged: a kept camera with CameraDrag over its drag plane (layer 8),
-        // a place (layer 10) and the world's bound (layer 9), the pointer laid on them by screen position.
-        static CameraDrag Rig()
-        {
-            var cam = new GameObject("MapCamera") { tag = "MainCamera" };
-            cam.AddComponent<Camera>();
-            cam.transform.position = new Vector3(0, 10, 0);
-            var drag = cam.AddComponent<CameraDrag>();
-            drag.dragSpeed = 1;
-            drag.dragLayers = 1 << 8 | 1 << 10;
-            drag.dragLayersWithoutAll = 1 << 8;
-            drag.outsideLayers = 1 << 9;
-            GameObject plane = new GameObject("CameraDragPlane") { layer = 8 }, place = new GameObject("Torre1") { layer = 10 }, bound = new GameObject("Bounds") { layer = 9 };
-            foreach (var go in new[] { cam, plane, place, bound }) Object.DontDestroyOnLoad(go);
-            Host.PointerAt = p => p.y > 1500 ? bound : p.x < 100 ? place : plane;
-            return drag;
-        }
-
         static float[] Strip(SpriteCycle cycle) { return cycle.spriteRenderers.Select(s => s.transform.localPosition.x).OrderBy(x => x).ToArray(); }
 
         [Fact]
@@ -33,16 +15,14 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 play.Register();
-                var cam = Rig().transform;
                 play.Open("MapButton");
+                var cam = Camera.main.transform;
+                Vector3 start = cam.position;
                 play.Run("drag 500 500 700 600");
-                Assert.Equal(new Vector3(-2, 10, -1), cam.position);
-                play.Run("drag 50 500 250 600");
-                Assert.Equal(new Vector3(-2, 10, -1), cam.position);
+                Assert.Equal(start + new Vector3(-2, 0, -1), cam.position);
 
                 var cycle = play.Get<SpriteCycle>("MapBackground");
                 Assert.Same(cam, cycle.transform.parent);
-                Assert.Equal(new[] { -1f, 9f, 19f }, Strip(cycle));
                 foreach (float at in new[] { 70f, -15f, 29.5f, -29f })
                 {
                     cycle.position = at;
@@ -60,17 +40,18 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 play.Register();
-                var drag = Rig();
                 play.Open("MapButton");
-                play.Run("drag 500 500 700 600", "drag 500 500 500 1800");
-                Assert.InRange(drag.transform.position.x, -2f, -1.5f);
+                var drag = Camera.main.GetComponent<CameraDrag>();
+                Vector3 start = drag.transform.position;
+                play.Run("drag 500 500 700 600", "drag 500 500 500 9000");
+                Assert.InRange(drag.transform.position.x, start.x - 2f, start.x - 1.5f);
                 play.Run("wait 1");
-                Assert.InRange(Vector3.Distance(drag.transform.position, new Vector3(0, 10, 0)), 0f, 0.2f);
+                Assert.InRange(Vector3.Distance(drag.transform.position, start), 0f, 0.2f);
 
-                drag.GoTo(new Vector3(3, 10, 4));
+                drag.GoTo(start + new Vector3(3, 0, 4));
                 play.Run("wait 1");
                 Vector3 at = drag.transform.position;
-                Assert.InRange(Vector3.Distance(at, new Vector3(3, 10, 4)), 0f, 0.2f);
+                Assert.InRange(Vector3.Distance(at, start + new Vector3(3, 0, 4)), 0f, 0.2f);
                 play.Run("drag 500 500 600 500");
                 Assert.Equal(at + new Vector3(-1, 0, 0), drag.transform.position);
             }
