@@ -60,6 +60,7 @@ public class AdmissionQuestion : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        mapRoadNumber = Player.singleton.inGameStats.GetLastRoad();
         if (!ac)
         {
             ac = GetComponent<AdmissionCanvas>();
