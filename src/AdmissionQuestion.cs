@@ -262,7 +262,7 @@ public class AdmissionQuestion : MonoBehaviour
         {
             ps.unlockedPlaces[mapRoadNumber + 1] = true;
             Debug.Log("Road number " + (mapRoadNumber + 1) + " Unlocked");
-            ps.SaveUnlockedRoads(mapRoadNumber);
+            ps.SaveUnlockedRoads(mapRoadNumber + 1);
         }
     }
 }
