@@ -216,11 +216,9 @@ public class TriviaControl : MonoBehaviour
 		}
 
 
-		// The loop only ends once enough questions are chosen, so with too few matching questions
-		// it never ends, and with none Random.Range gives index 0 on an empty list.
 		List<Pquestion> lpFinal = new List<Pquestion> ();
 		Pquestion actual;
-		do
+		while (lpPreguntasFiltradas.Count > 0 && lpFinal.Count < (_cantidadP * _cantidadT))
 		{
 			actual = lpPreguntasFiltradas [UnityEngine.Random.Range (0, lpPreguntasFiltradas.Count)];
 
@@ -249,7 +247,7 @@ public class TriviaControl : MonoBehaviour
 				lpPreguntasFiltradas.RemoveAll (x => x.text.id == actual.text.id);
 			}
 
-		} while (lpFinal.Count < (_cantidadP * _cantidadT));
+		}
 
 
 		return lpFinal.ToArray ();
