@@ -17,8 +17,6 @@ namespace Example
             // The server holds three texts of three questions for each road's difficulty.
             road.cantidadPreguntas = 3;
             road.cantidadTextos = 3;
-            var exit = go.Add<SceneCtrl>();
-            exit.waitSceneName = "MapScene";
 
             var panel = Obj("QuestionPanel", go);
             canvas.questionAnim = panel.Add<Animator>();
@@ -53,7 +51,6 @@ namespace Example
             canvas.canvasEnd = end.Add<Animator>();
             canvas.percentageEnd = Tmp("PercentageText", end);
             canvas.timeEnd = Tmp("EndTimeText", end);
-            Btn("ExitButton", end, () => exit.ChangeScene(exit.waitSceneName));
 
             canvas.rewardCanvas = RewardPopup(Prefabs(go));
         }
