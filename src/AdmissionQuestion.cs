@@ -60,6 +60,7 @@ public class AdmissionQuestion : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        mapRoadNumber = Player.singleton.inGameStats.GetLastRoad();
         if (!ac)
         {
             ac = GetComponent<AdmissionCanvas>();
@@ -261,7 +262,7 @@ public class AdmissionQuestion : MonoBehaviour
         {
             ps.unlockedPlaces[mapRoadNumber + 1] = true;
             Debug.Log("Road number " + (mapRoadNumber + 1) + " Unlocked");
-            ps.SaveUnlockedRoads(mapRoadNumber);
+            ps.SaveUnlockedRoads(mapRoadNumber + 1);
         }
     }
 }
