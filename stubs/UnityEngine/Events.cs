@@ -15,7 +15,6 @@ namespace UnityEngine.Events
         internal readonly List<Delegate> runtime = new List<Delegate>();
 
         public void RemoveAllListeners() { runtime.Clear(); }
-        public int GetPersistentEventCount() { return persistent.Count; }
 
         internal UnityEventBase CloneFor(Func<object, object> map)
         {

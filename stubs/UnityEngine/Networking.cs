@@ -12,14 +12,12 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly UnityWebRequest request;
         public WWW(string url) { request = UnityWebRequest.Get(url); request.Run(true); }
-        public WWW(string url, WWWForm form) { request = UnityWebRequest.Post(url, form); request.Run(true); }
         readonly int frame = Engine.FrameCount;
         public bool isDone { get { return true; } }
         /// <summary>As in the engine, a yield on a request resumes in a later frame, never in the one that made it.</summary>
@@ -29,7 +27,6 @@ namespace UnityEngine
         public string text { get { return request.downloadHandler.text; } }
         public byte[] bytes { get { return request.downloadHandler.data; } }
         public string url { get { return request.url; } }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
         public void Dispose() { }
     }
@@ -60,8 +57,6 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         /// <summary>A failed connection only; an HTTP error status is not an error here, as in the engine.</summary>
         public bool isError { get; private set; }
-        public bool isNetworkError { get { return isError; } }
-        public bool isHttpError { get { return responseCode >= 400; } }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri, method = "GET" }; }
         public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest { url = uri, method = "POST", form = formData }; }

@@ -10,14 +10,10 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Color color = Color.white;
-        public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Vector2 mainTextureScale = Vector2.one;
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; }
-        public void SetTexture(string name, Texture value) { textures[name] = value; if (name == "_MainTex") mainTexture = value; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out var t) ? t : null; }
-        public void SetColor(string name, Color value) { if (name == "_Color") color = value; }
+        public Material(Material source) { color = source.color; mainTextureOffset = source.mainTextureOffset; }
+        public void SetTexture(string name, Texture value) { textures[name] = value; }
     }
 
     public class Renderer : Component
@@ -25,10 +21,8 @@ namespace UnityEngine
         Material materialValue;
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         /// <summary>Each renderer gets its own copy of the shared material on first use, as in the engine.</summary>
         public Material material { get { return materialValue ?? (materialValue = new Material()); } set { materialValue = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -37,7 +31,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class Texture : Object
@@ -76,14 +69,12 @@ namespace UnityEngine
             return false;
         }
         static int BigEndian(byte[] d, int at, int n) { int v = 0; for (int i = 0; i < n; i++) v = v << 8 | d[at + i]; return v; }
-        public void Apply() { }
     }
 
     public struct Bounds
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
     }
 
     public class Sprite : Object
@@ -110,22 +101,15 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { Stop(); }
-        public void Pause() { isPlaying = false; }
-        public void Emit(int count) { }
     }
 
     /// <summary>Keeps the parameters it is given, so they can be read back.</summary>
     public class Animator : Behaviour
     {
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed = 1f;
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -134,37 +118,26 @@ namespace UnityEngine
         public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
         /// <summary>A trigger stays set until reset: nothing here consumes it.</summary>
         public void SetTrigger(string name) { parameters[name] = "trigger"; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public bool GetTrigger(string name) { return parameters.TryGetValue(name, out var v) && v as string == "trigger"; }
-        public void Play(string stateName) { parameters["state"] = stateName; }
     }
 
     public class AudioClip : Object
     {
-        public float length = 1f;
         public static AudioClip Create(string name) { return new AudioClip { name = name }; }
     }
 
     public class AudioSource : Behaviour
     {
         AudioClip clipValue;
-        public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
-        public AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying { get; private set; }
         /// <summary>Changing the clip stops the source, as the engine's does.</summary>
         public AudioClip clip { get { return clipValue; } set { if (value != clipValue) isPlaying = false; clipValue = value; } }
         public void Play() { isPlaying = clipValue != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { }
 
     /// <summary>Keeps its exposed parameters.</summary>
     public class AudioMixer : Object

@@ -11,25 +11,14 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; } = 1f / 30f;
-        public static float unscaledDeltaTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
-        public static float timeScale { get; set; } = 1f;
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
-    public enum RuntimePlatform { LinuxPlayer = 13 }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = 30;
         public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Game";
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         /// <summary>From the environment variable PERSISTENT_DATA_PATH, else a folder in the user's home.</summary>
         public static string persistentDataPath
@@ -50,22 +39,14 @@ namespace UnityEngine
 
     public static class QualitySettings { public static int vSyncCount { get; set; } }
 
-    public static class Screen
-    {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
-    }
 
     public static class Debug
     {
         public static bool quiet;
         static void Write(string prefix, object message) { if (!quiet) Console.Error.WriteLine(prefix + message); }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
         public static void LogException(Exception exception) { Write("exception: ", exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     /// <summary>Kept in a file under persistentDataPath, so the values survive a restart.</summary>
@@ -104,8 +85,6 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values)); }
     }
@@ -114,7 +93,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -137,14 +115,10 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
-        public static bool GetMouseButton(int button) { return held[button]; }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static int touchCount { get { return touchList.Length; } }
         public static Touch[] touches { get { return touchList.ToArray(); } }
         public static Touch GetTouch(int index) { return touchList[index]; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
 
         internal static void EndFrame()
         {
@@ -155,7 +129,6 @@ namespace UnityEngine
         internal static void Clear() { EndFrame(); Array.Clear(held, 0, 3); pointerObject = null; mousePosition = Vector3.zero; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
     public struct RaycastHit
     {
@@ -186,19 +159,14 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
         public bool orthographic;
-        public Color backgroundColor;
 
         public static Camera main { get { var go = GameObject.FindGameObjectWithTag("MainCamera"); return go != null ? go.GetComponent<Camera>() : null; } }
         /// <summary>The ray starts at the screen position itself; Physics lays it on the ground plane.</summary>
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return new Vector3(position.x / Physics.PixelsPerUnit, position.y / Physics.PixelsPerUnit, position.z); }
         public Vector3 WorldToScreenPoint(Vector3 position) { return new Vector3(position.x * Physics.PixelsPerUnit, position.y * Physics.PixelsPerUnit, position.z); }
     }
 
@@ -211,7 +179,6 @@ namespace UnityEngine
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
             if (file == null) return null;
-            if (systemTypeInstance == typeof(TextAsset)) return new TextAsset(System.IO.File.ReadAllText(file)) { name = Path.GetFileName(path) };
             var tex = new Texture2D(2, 2) { name = Path.GetFileName(path) };
             tex.LoadImage(System.IO.File.ReadAllBytes(file));
             if (systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)) return tex;
@@ -219,14 +186,8 @@ namespace UnityEngine
             sprite.name = tex.name;
             return sprite;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
     }
 
-    public class TextAsset : Object
-    {
-        public string text { get; }
-        public TextAsset(string text) { this.text = text; }
-    }
 
     public static class Gizmos
     {
@@ -242,7 +203,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
@@ -250,5 +210,4 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 }

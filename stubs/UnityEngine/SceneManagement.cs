@@ -6,16 +6,13 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
 
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
         internal static Scene active;
         public static Scene GetActiveScene() { return active; }
-        public static int sceneCountInBuildSettings { get { return Engine.SceneCount; } }
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(Engine.SceneName(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName)

@@ -13,16 +13,12 @@ namespace TMPro
         string textValue = "";
         public float fontSize = 36f;
         public int maxVisibleCharacters = 99999;
-        public TextAlignmentOptions alignment;
         public string text { get { return textValue; } set { textValue = value ?? ""; } }
         /// <summary>The character count of the text, as after the engine lays it out.</summary>
         public TMP_TextInfo textInfo { get { return new TMP_TextInfo { characterCount = textValue.Length }; } }
         public void SetText(string sourceText) { text = sourceText; }
-        public void SetText(string sourceText, float arg0) { text = sourceText.Replace("{0}", arg0.ToString()); }
-        public void ForceMeshUpdate() { }
     }
 
-    public enum TextAlignmentOptions { TopLeft = 257, Center = 514, Left = 4097 }
 
     public class TextMeshProUGUI : TMP_Text { }
 

@@ -8,8 +8,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition;
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 
@@ -17,16 +16,9 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
         public int sortingOrder;
-        public Camera worldCamera;
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
-    }
 }
 
 namespace UnityEngine.UI
@@ -36,8 +28,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -45,30 +35,23 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
-        public FillMethod fillMethod;
         float fillAmountValue = 1f;
         public float fillAmount { get { return fillAmountValue; } set { fillAmountValue = Mathf.Clamp01(value); } }
-        public bool preserveAspect;
         public Material material;
     }
 
-    public class RawImage : MaskableGraphic { public Texture texture; }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
         public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public bool IsInteractable() { return interactable && isActiveAndEnabled; }
         public void Select() { }
     }
@@ -92,12 +75,11 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0f, maxValue = 1f;
-        public bool wholeNumbers;
         float valueField;
         public float value
         {
             get { return valueField; }
-            set { float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue); if (v == valueField) return; valueField = v; onValueChanged.Invoke(v); }
+            set { float v = Mathf.Clamp(value, minValue, maxValue); if (v == valueField) return; valueField = v; onValueChanged.Invoke(v); }
         }
     }
 
@@ -111,30 +93,25 @@ namespace UnityEngine.UI
         public ContentType contentType;
         public Graphic placeholder;
         public Text textComponent;
-        public int characterLimit;
         string textValue = "";
         public string text { get { return textValue; } set { value = value ?? ""; if (value == textValue) return; textValue = value; onValueChanged.Invoke(value); } }
         public void ForceLabelUpdate() { if (textComponent != null) textComponent.text = contentType == ContentType.Password ? new string('*', textValue.Length) : textValue; }
-        public void ActivateInputField() { }
     }
 
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
-        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
+        public float verticalNormalizedPosition = 1f;
     }
 
-    public class LayoutElement : UIBehaviour { public float preferredWidth = -1, preferredHeight = -1, minWidth = -1, minHeight = -1; }
+
+    public class LayoutElement : UIBehaviour { public float preferredWidth = -1; }
 
     public class LayoutGroup : UIBehaviour { public RectOffset padding = new RectOffset(); }
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
 }
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
