@@ -46,17 +46,17 @@ namespace Game.Tests
             using (var play = new Play())
             {
                 play.Register();
-                int seeAnswer = SiegeTests.OnServer(play, "Ver Respuesta");
+                int seeAnswer = play.Held("Ver Respuesta");
                 string end = Road(play, 0, 1);
-                Assert.Equal(0, SiegeTests.OnServer(play, "Ticket6"));
+                Assert.Equal(0, play.Held("Ticket6"));
                 Assert.Contains("text PercentageText: 88%", end);
                 Assert.Matches("text EndTimeText: 00:[0-9]{2}", end);
                 Assert.Contains("animator EndPanel: Show", end);
                 Assert.Contains("text RewardText: Monedas <sub>x1000</sub>", end);
                 Assert.Contains("text RewardText: Ver Respuesta * 4", end);
-                Assert.Equal(1000, SiegeTests.OnServer(play, "coins"));
-                Assert.Equal(10000, SiegeTests.OnServer(play, "experience"));
-                Assert.Equal(seeAnswer + 4, SiegeTests.OnServer(play, "Ver Respuesta"));
+                Assert.Equal(1000, play.OnServer().coins);
+                Assert.Equal(10000, play.OnServer().experience);
+                Assert.Equal(seeAnswer + 4, play.Held("Ver Respuesta"));
                 Assert.True(Player.singleton.inGameStats.unlockedPlaces[9]);
                 play.Restart();
                 Assert.True(Player.singleton.inGameStats.unlockedPlaces[9]);
@@ -79,16 +79,16 @@ namespace Game.Tests
 
                 Assert.Contains("text PercentageText: 77%", Road(play, 0, 2));
                 Assert.False(Player.singleton.inGameStats.unlockedPlaces[9]);
-                int seeAnswer = SiegeTests.OnServer(play, "Ver Respuesta");
+                int seeAnswer = play.Held("Ver Respuesta");
                 // The second road (index 9) asks difficulty 2 (Road checks each question against it) and unlocks nothing past it.
                 Assert.Contains("text RewardText: Ver Respuesta * 5", Road(play, 1, 0));
-                Assert.Equal(seeAnswer + 5, SiegeTests.OnServer(play, "Ver Respuesta"));
+                Assert.Equal(seeAnswer + 5, play.Held("Ver Respuesta"));
                 Assert.Equal(0, PlayerPrefs.GetInt("unlockedRoads"));
 
                 // A road of a difficulty the server has no text for gives the ticket back.
                 Road(play, 2, 0);
                 Assert.Equal("MapScene", play.Scene);
-                Assert.Equal(1, SiegeTests.OnServer(play, "Ticket6"));
+                Assert.Equal(1, play.Held("Ticket6"));
             }
         }
     }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -27,15 +25,6 @@ namespace Game.Tests
             play.Open("ArmoryButton");
         }
 
-        /// <summary>What the server holds of the player's item.</summary>
-        internal static int ServerAmount(Play play, string item)
-        {
-            var user = TriviaControl.singleton.iPlayer.user;
-            var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "user", user.user }, { "key", user.key }, { "token", Host.Token } });
-            string body = new HttpClient().PostAsync(play.Url + "/items/listar", form).Result.Content.ReadAsStringAsync().Result;
-            return JsonUtility.FromJson<JsonObject<Pitem[]>>(body).response.First(i => i.name == item).amount;
-        }
-
         [Fact]
         public void BuyingABuildingTakesItsPriceAndKeepsItBought()
         {
@@ -53,7 +42,7 @@ namespace Game.Tests
                 string shown = play.Show();
                 Assert.Contains("text CoinsText: 50", shown);
                 Assert.Contains("button ForjaBuy (greyed)", shown);
-                Assert.Equal(1, ServerAmount(play, "Mesa de Trabajo de Cuero"));
+                Assert.Equal(1, play.Held("Mesa de Trabajo de Cuero"));
 
                 Reopen(play);
                 Assert.Contains("button CueroItem", play.Show());
@@ -77,7 +66,7 @@ namespace Game.Tests
                 Assert.Contains("button Craft5050Button (greyed)", shown);
                 Assert.Contains("text Craft5050Text: 03:59", shown);
                 Assert.Contains("text CraftCambiaPreguntaText: 01:05:59", shown);
-                Assert.Equal(3, ServerAmount(play, "50/50"));
+                Assert.Equal(3, play.Held("50/50"));
 
                 play.Run("click CraftVerRespuestaButton", "wait 1");
                 Assert.DoesNotContain("YesNoText", play.Show());
@@ -99,8 +88,8 @@ namespace Game.Tests
                 Assert.Contains("text FreeTicket6Text: Próximo: 02:23:59", play.Show());
                 var slots = PlayerStatistic.myIstance.amountOfItems;
                 Assert.Equal(new[] { 1, 1 }, new[] { slots[4], slots[5] });
-                Assert.Equal(1, ServerAmount(play, "Ticket5"));
-                Assert.Equal(1, ServerAmount(play, "Ticket6"));
+                Assert.Equal(1, play.Held("Ticket5"));
+                Assert.Equal(1, play.Held("Ticket6"));
 
                 Reopen(play);
                 Assert.Contains("button FreeTicket5Button (greyed)", play.Show());

@@ -1,5 +1,3 @@
-using System.Net.Http;
-using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -8,18 +6,6 @@ namespace Game.Tests
 {
     public class MapTests
     {
-        /// <summary>What the server holds: a service's reply (the player's key where it asks for one).</summary>
-        internal static string Ask(Play play, string service)
-        {
-            var u = TriviaControl.singleton.iPlayer.user;
-            return new HttpClient().GetStringAsync(play.Url + "/" + service + "?token=" + Host.Token + "&user=" + u.user + "&key=" + u.key).Result;
-        }
-
-        internal static int Held(Play play, string item)
-        {
-            return int.Parse(Regex.Match(Ask(play, "items/listar"), "\"name\":\"" + item + "\"[^}]*\"amount\":(\\d+)").Groups[1].Value);
-        }
-
         static bool Tinted(Play play, string place) { return play.Get<SpriteRenderer>(place + "Sprite").material.color != Color.white; }
 
         [Fact]
@@ -64,12 +50,12 @@ namespace Game.Tests
                 Player.singleton.inGameStats.AddItemsToPlayer(5, "Ticket5", 1);
                 Player.singleton.inGameStats.AddItemsToPlayer(6, "Ticket6", 1);
                 play.Run("wait 2");
-                Assert.Equal(1, Held(play, "Ticket5"));
+                Assert.Equal(1, play.Held("Ticket5"));
                 play.Run("tap Asedio1", "click EnterAsedio1", "wait 2");
                 Assert.Equal("LoadingScreen", play.Scene);
                 Assert.Equal("SiegeScene", AsyncLoader.sceneToLoad);
                 Assert.Equal(6, Player.singleton.inGameStats.lastSiegePlayer);
-                Assert.Equal(0, Held(play, "Ticket5"));
+                Assert.Equal(0, play.Held("Ticket5"));
 
                 play.Restart();
                 play.Run("wait 5");
@@ -77,7 +63,7 @@ namespace Game.Tests
                 play.Run("tap CaminoSp1", "click EnterCaminoSp1", "wait 2");
                 Assert.Equal("AdmissionScene", AsyncLoader.sceneToLoad);
                 Assert.Equal(9, Player.singleton.inGameStats.lastRoadPlayer);
-                Assert.Equal(0, Held(play, "Ticket6"));
+                Assert.Equal(0, play.Held("Ticket6"));
             }
         }
     }

@@ -40,7 +40,7 @@ namespace Game.Tests
                 play.Server.Start();
                 play.Run("wait 61", "wait 20");
                 Assert.True(IdentificarConexion.singleton.conexion);
-                Assert.Equal(3, ArmoryTests.ServerAmount(play, "50/50"));
+                Assert.Equal(3, play.Held("50/50"));
                 TriviaControl.singleton.GetTopJugadores();
                 play.Run("wait 3");
                 var top = TriviaControl.singleton.iTopJugadores[0];

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using Example;
 using TriviaServer;
@@ -59,6 +61,31 @@ namespace Game.Tests
         }
 
         public T Get<T>(string name) where T : Component { return Host.Find(name).GetComponent<T>(); }
+
+        /// <summary>Calls a service of the server stand-in directly, as a form; returns its reply.</summary>
+        public string Ask(string service, params (string name, string value)[] form)
+        {
+            using (var http = new HttpClient())
+            {
+                var content = new FormUrlEncodedContent(form.Select(f => new KeyValuePair<string, string>(f.name, f.value)));
+                return http.PostAsync(Url + "/" + service, content).Result.Content.ReadAsStringAsync().Result;
+            }
+        }
+
+        /// <summary>What the server holds of the logged-in player's item.</summary>
+        public int Held(string item)
+        {
+            var u = TriviaControl.singleton.iPlayer.user;
+            string reply = Ask("items/listar", ("user", u.user), ("key", u.key), ("token", Host.Token));
+            return JsonUtility.FromJson<JsonObject<Pitem[]>>(reply).response.First(i => i.name == item).amount;
+        }
+
+        /// <summary>The logged-in player's record on the server.</summary>
+        public Pplayer OnServer()
+        {
+            string user = TriviaControl.singleton.iPlayer.user.user;
+            return JsonUtility.FromJson<JsonObject<Pplayer[]>>(Ask("top/jugadores", ("count", "0"))).response.First(p => p.user.user == user);
+        }
 
         public void Dispose()
         {

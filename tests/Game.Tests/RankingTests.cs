@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -12,16 +10,10 @@ namespace Game.Tests
         /// <summary>Another player, registered and given experience through the server's own services.</summary>
         internal static void Member(Play play, string user, int institution, int experience, string avatar = "0")
         {
-            using (var http = new HttpClient())
-            {
-                string Post(string service, Dictionary<string, string> form) =>
-                    http.PostAsync(play.Url + "/" + service, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-                string reply = Post("usuarios/crear", new Dictionary<string, string> { ["token"] = Example.Host.Token, ["user"] = user,
-                    ["password"] = "x", ["institution"] = institution.ToString(), ["avatar"] = avatar, ["leyenda"] = "" });
-                string key = Regex.Match(reply, "\"key\":\"(\\w+)\"").Groups[1].Value;
-                Post("jugadores/actualizar", new Dictionary<string, string> { ["user"] = user, ["coins"] = "0",
-                    ["experience"] = experience.ToString(), ["token"] = Example.Host.Token, ["key"] = key });
-            }
+            string reply = play.Ask("usuarios/crear", ("token", Example.Host.Token), ("user", user), ("password", "x"),
+                ("institution", institution.ToString()), ("avatar", avatar), ("leyenda", ""));
+            play.Ask("jugadores/actualizar", ("user", user), ("coins", "0"), ("experience", experience.ToString()),
+                ("token", Example.Host.Token), ("key", Regex.Match(reply, "\"key\":\"(\\w+)\"").Groups[1].Value));
         }
 
         static void InOrder(string shown, params string[] lines)

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text.Json;
 using Example;
 using TMPro;
 using UnityEngine;
@@ -19,16 +17,6 @@ namespace Game.Tests
             store();
             Player.singleton.GetComponent<SceneCtrl>().ChangeScene(scene);
             play.Run("wait 1", "click Continue", "wait 1");
-        }
-
-        /// <summary>The player's record on the server: an item's amount, or coins and experience.</summary>
-        internal static int OnServer(Play play, string name)
-        {
-            var u = TriviaControl.singleton.iUser;
-            string path = name.StartsWith("Ticket") || name == "Ver Respuesta" ? "/items/listar?token=" + Host.Token + "&user=" + u.user + "&key=" + u.key : "/top/jugadores";
-            var list = JsonDocument.Parse(new HttpClient().GetStringAsync(play.Url + path).Result).RootElement.GetProperty("response").EnumerateArray();
-            return path == "/top/jugadores" ? list.First().GetProperty(name).GetInt32()
-                : list.First(i => i.GetProperty("name").GetString() == name).GetProperty("amount").GetInt32();
         }
 
         static void Siege(Play play, int number)
@@ -53,7 +41,7 @@ namespace Game.Tests
             {
                 play.Register();
                 Siege(play, 6);
-                Assert.Equal(0, OnServer(play, "Ticket5"));
+                Assert.Equal(0, play.Held("Ticket5"));
                 Assert.Contains("animator QuestionPanel: Show", play.Show());
                 Assert.Contains(TriviaControl.singleton.FiltrarPreguntasDifficulty("F/V", 1), p => p.statement == play.Get<TextMeshProUGUI>("QuestionText").text);
                 Answer(play, false);
@@ -66,8 +54,8 @@ namespace Game.Tests
                 Assert.Contains("text RewardText: Monedas <sub>x1000</sub>", shown);
                 Assert.Contains("text RewardText: Nuevo Asedio", shown);
                 Assert.Contains("text CoinsText: 2000", shown);
-                Assert.Equal(2000, OnServer(play, "coins"));
-                Assert.Equal(20000, OnServer(play, "experience"));
+                Assert.Equal(2000, play.OnServer().coins);
+                Assert.Equal(20000, play.OnServer().experience);
                 Assert.True(Player.singleton.inGameStats.unlockedPlaces[6]);
                 play.Run("click ExitButton", "wait 1", "click Continue", "wait 1");
                 Assert.Equal("MapScene", play.Scene);
@@ -101,7 +89,7 @@ namespace Game.Tests
 
                 Siege(play, 9);
                 Assert.Equal("MapScene", play.Scene);
-                Assert.Equal(1, OnServer(play, "Ticket5"));
+                Assert.Equal(1, play.Held("Ticket5"));
 
                 // Logged in again, the institution counts the player's experience and opens Mejores Armaduras.
                 play.Restart();

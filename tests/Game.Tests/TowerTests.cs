@@ -47,7 +47,7 @@ namespace Game.Tests
                 string shown = play.Show();
                 foreach (var s in new[] { "Piso: 1\n", "Porcentaje de aciertos: 60%", "Tiempo promedio de respuesta: ", "MessageText: Puedes subir", "ExpText: 150", "CoinsText: 90", "button NextFloor\n" })
                     Assert.Contains(s, shown);
-                Assert.Contains("\"experience\":150,\"coins\":90", MapTests.Ask(play, "top/jugadores"));
+                Assert.Equal((150, 90), (play.OnServer().experience, play.OnServer().coins));
                 Assert.Equal(150, Player.singleton.institution.instExperience);
 
                 play.Run("click NextFloor", "wait 75");
@@ -86,7 +86,7 @@ namespace Game.Tests
                 string skipped = Question(play);
                 play.Run("click CambiaPregunta", "wait 2.2");
                 Assert.NotEqual(skipped, Question(play));
-                foreach (var item in Host.ItemNames.Take(4)) Assert.Equal(1, MapTests.Held(play, item));
+                foreach (var item in Host.ItemNames.Take(4)) Assert.Equal(1, play.Held(item));
                 Answer(play, true, true);
                 play.Run("wait 10");
                 Assert.Contains("Porcentaje de aciertos: 100%", play.Show());
