@@ -91,7 +91,7 @@ namespace UnityEngine
                 if (!routines.Contains(r)) return;
                 if (!moved) { r.stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction ci && ReferenceEquals(ci, top))) { r.stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
                 if (y is WaitForSeconds ws) r.resumeAt = Time.time + ws.seconds;
                 r.wait = y;
                 return;
