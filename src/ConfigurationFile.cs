@@ -43,8 +43,7 @@ public class ConfigurationFile : ScriptableObject
 
     public void CallService(string nombre, string[] param, MonoBehaviour cual)
     {
-        // ocupado stays true until a successful reply; on a request error it is never cleared
-        // here.
+        // ocupado stays true until the reply or the request error arrives.
         ocupado = true;
         ServicesTypes servicio = GetService(nombre);
 
@@ -71,7 +70,7 @@ public class ConfigurationFile : ScriptableObject
             {
                 // Each value is paired by index with the service's parametros, so param must not
                 // be longer than parametros; only the first param.Length names are used.
-                hostServicio += _servicio.parametros[i] + "=" + _param[i];
+                hostServicio += _servicio.parametros[i] + "=" + System.Uri.EscapeDataString(_param[i]);
                 if (i < (_param.Length - 1)) hostServicio += "&"; // Le agrego ese resto para que no me ponga un & de mas en la url
             }
         }
@@ -86,6 +85,8 @@ public class ConfigurationFile : ScriptableObject
         {
             Debug.LogError(webRequest.error);
             Debug.Log(webRequest.downloadHandler.text);
+            ocupado = false;
         }
+        webRequest.Dispose();
     }
 }

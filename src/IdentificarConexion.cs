@@ -19,10 +19,11 @@ public class IdentificarConexion : MonoBehaviour
     public bool cargarEscena = false;
 
     public float tiempoDeChequeo = 60f;
-    public float lastConnectionCheck = Time.time;
+    public float lastConnectionCheck;
     public float minInstaConnectionCheck = 3;
 
     bool awaked = false;
+    Coroutine chequeo;
 
     //numero de frames por segunda maximos que el juego correra
     public int frameRate = 30;
@@ -57,7 +58,7 @@ public class IdentificarConexion : MonoBehaviour
     private void Start()
     {
         StartCoroutine(checkInternetConnection());
-        StartCoroutine(KeepCheckingConnection());
+        if (chequeo == null) chequeo = StartCoroutine(KeepCheckingConnection());
         if (cargarEscena)
         { 
             Invoke("CargarEscena", tiempoCargaEscena);
@@ -65,6 +66,7 @@ public class IdentificarConexion : MonoBehaviour
     }
     private void Awake() 
     {
+        lastConnectionCheck = Time.time;
 
         // A duplicate, for example from reloading the first scene, removes itself before its Start
         // can run.
@@ -112,7 +114,7 @@ public class IdentificarConexion : MonoBehaviour
     private void OnLevelWasLoaded(int level)
     {
         // Start runs only once per object, so the kept instance reruns it on each return to scene
-        // 0.
+        // 0; the periodic check is already running and is not started again.
         if(level == 0)
         {
            if (awaked)

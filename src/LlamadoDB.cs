@@ -46,7 +46,7 @@ public class LlamadoDB : MonoBehaviour
 
                     if (!_param[i].Equals(string.Empty))
                     {
-                        hostServicio += _servicio.parametros[i] + "=" + _param[i];
+                        hostServicio += _servicio.parametros[i] + "=" + System.Uri.EscapeDataString(_param[i]);
 
                         if (i < _param.Length - 1)
                         {
@@ -85,6 +85,7 @@ public class LlamadoDB : MonoBehaviour
                 Debug.LogError(www.error);
                 Debug.Log(www.downloadHandler.text);
             }
+            www.Dispose();
         }
         else
         {
@@ -141,6 +142,7 @@ public class LlamadoDB : MonoBehaviour
                 Debug.LogError(www.error);
                 Debug.Log(www.downloadHandler.text);
             }
+            www.Dispose();
         }
     }
 }

@@ -21,6 +21,7 @@ public class NewBehaviourScript : MonoBehaviour {
 
 		//Mostrar la respuesta del servidor
 		print(www.downloadHandler.text);
+		www.Dispose();
 		
 	}
 	

@@ -29,7 +29,7 @@ public class Servicio : MonoBehaviour
      */
     public IEnumerator GetPosts(string _service, ConfigurationFile file)
     {
-        // Plain GET of the full URL given. file.ocupado is cleared only on success.
+        // Plain GET of the full URL given. file.ocupado is cleared on the reply or the request error.
         UnityWebRequest webRequest = UnityWebRequest.Get(_service);
 
         yield return webRequest.Send();
@@ -45,7 +45,9 @@ public class Servicio : MonoBehaviour
             Debug.Log("error");
             Debug.Log(webRequest.error);
             Debug.Log(webRequest.downloadHandler.text);
+            file.ocupado = false;
         }
+        webRequest.Dispose();
     }
 
     /*

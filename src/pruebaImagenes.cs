@@ -22,6 +22,7 @@ public class pruebaImagenes : MonoBehaviour {
 		WWW www = new WWW(img);
 		yield return www;
 		www.LoadImageIntoTexture(t);
+		www.Dispose();
 
 		Sprite sprite = Sprite.Create(t,new Rect (0, 0, t.width, t.height), new Vector2(0.5f,0.5f));
 

@@ -49,6 +49,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CallServiceIsNoLongerBusyWhenTheRequestFails()
+        {
+            using (var play = new Play())
+            {
+                play.Server.Stop();
+                Host.Settings.CallService("TopJugadores", new[] { "5" }, play.Get<TriviaControl>("TriviaControl"));
+                play.Run("wait 0.1");
+                Assert.False(Host.Settings.ocupado);
+            }
+        }
+
+        [Fact]
         public void KeepsEditsByIdAndLogsInFromTheSavedReplies()
         {
             using (var play = new Play())
