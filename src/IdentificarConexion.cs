@@ -52,6 +52,7 @@ public class IdentificarConexion : MonoBehaviour
                 }
             }
         }
+        www.Dispose();
         // Set after both outcomes, so failed checks also throttle InstaCheckConnection.
         lastConnectionCheck = Time.time;
     }
