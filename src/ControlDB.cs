@@ -131,6 +131,7 @@ public class ControlDB : MonoBehaviour {
 		if(IdentificarConexion.singleton.conexion){
 			string[] param = {uss};
 			nPila.Apilar("recover",param);
+			eRecover = tipoEstado.enEspera;
 		}
 	}
 
@@ -152,11 +153,13 @@ public class ControlDB : MonoBehaviour {
 	}
 
 	public void UpdateUser(string coins, string xp, string leyenda, string avatar){
+		eUpdated = tipoEstado.enEspera;
 		string[] param = {TriviaControl.singleton.iPlayer.user.user, coins, xp, token, TriviaControl.singleton.iPlayer.user.key, avatar, leyenda};
 		nPila.Apilar("updateUser",param);
 	}
 
 	public void UpdateUserAuto(){
+		eUpdated = tipoEstado.enEspera;
 		if(TriviaControl.singleton.bLoged){
 			string[] param = {TriviaControl.singleton.iPlayer.user.user, TriviaControl.singleton.iPlayer.coins.ToString(), TriviaControl.singleton.iPlayer.experience.ToString(), token, TriviaControl.singleton.iPlayer.user.key, TriviaControl.singleton.iPlayer.avatar, TriviaControl.singleton.iPlayer.leyenda};
 			nPila.Apilar("updateUser",param);
@@ -272,13 +275,13 @@ public class ControlDB : MonoBehaviour {
 	public void GetPreguntasFV(){
 		string[] param = {token, string.Empty, valoresTiposPreguntas.falsoVerdadero.ToString()}; ;
 		nPila.Apilar("getPreguntasFV",param);
-		ePreguntas = tipoEstado.enEspera;
+		ePreguntasFV = tipoEstado.enEspera;
 	}
 
 	public void GetPreguntasAdmision(){
 		string[] param = {token, string.Empty, valoresTiposPreguntas.tipoAdmicion.ToString()}; ;
 		nPila.Apilar("getPreguntasAdmision",param);
-		ePreguntas = tipoEstado.enEspera;
+		ePreguntasAdmision = tipoEstado.enEspera;
 	}
 
 	public void GetTopJugadores(){
@@ -711,7 +714,7 @@ public class ControlDB : MonoBehaviour {
 				for(int i=0; i<respuestas.Length-1; i++){
 					Pmessages mensaje = new Pmessages(respuestas[i]);
 					//Verifica si el mensaje es de actualizacion de la app
-					if(mensaje.subject == "Version" && float.Parse("0"+mensaje.url) > float.Parse(Application.version)){
+					if(mensaje.subject == "Version" && Version.TryParse("0"+mensaje.url, out Version nueva) && Version.TryParse(Application.version, out Version actual) && nueva > actual){
 						listMessages.Add(mensaje);
 					}else if(mensaje.subject != "Version"){
 						listMessages.Add(mensaje);

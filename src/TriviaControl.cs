@@ -92,12 +92,10 @@ public class TriviaControl : MonoBehaviour
 	{
 		if (IdentificarConexion.singleton.conexion) {
 			ControlDB.singleton.Recover (uss);
+			StartCoroutine (EsperarRecover());
 		}else{
 			ErrorControl.singleton.MostrarError ("Revisa tu conexión e inténtalo de nuevo");
 		}
-		// The wait starts even without a connection, so it depends on eRecover reaching listo or
-		// error by some other means.
-		StartCoroutine (EsperarRecover());
 	}
 
 	IEnumerator EsperarRecover()
@@ -105,6 +103,7 @@ public class TriviaControl : MonoBehaviour
 		yield return new WaitUntil(() => ControlDB.singleton.eRecover == tipoEstado.listo || ControlDB.singleton.eRecover == tipoEstado.error);
 
 		if (ControlDB.singleton.eRecover == tipoEstado.listo) {
+			bRecover = true;
 			iRecoverData = ControlDB.singleton.recoveryResponse;
 			ErrorControl.singleton.MostrarError (ControlDB.singleton.recoveryResponse);
 		} else {
@@ -347,7 +346,7 @@ public class TriviaControl : MonoBehaviour
 			estoyEnRegistrarItemsIniciales = true;
 		}
 
-		// The second argument of AddItem is the amount. Items 0 to 4 get 2 and items from index 5
+		// The second argument of AddItem is the amount. Items 0 to 3 get 2 and items from index 4
 		// on get 0, because the value is never reset to 2.
 		int categoria = 2;
 		for (int i = 0; i < itemsNuevos.Length; i++)
@@ -451,20 +450,20 @@ public class TriviaControl : MonoBehaviour
 		StartCoroutine (EsperarUpdateUser ());
 	}
 	/// <summary>
-	/// Waits on eUpdated, but the branch below tests eLogin.
+	/// Waits on eUpdated and takes the player from ControlDB only when the update succeeded.
 	/// </summary>
 	IEnumerator EsperarUpdateUser()
 	{
 		yield return new WaitUntil(() => ControlDB.singleton.eUpdated == tipoEstado.listo || ControlDB.singleton.eUpdated == tipoEstado.error);
 
-		if (ControlDB.singleton.eLogin == tipoEstado.listo)
+		if (ControlDB.singleton.eUpdated == tipoEstado.listo)
 		{
 			iPlayer = ControlDB.singleton.player;
 			iUser = ControlDB.singleton.player.user;
 			bUpdated = true;
 		} else
 		{
-			bLoged = false;
+			bUpdated = false;
 		}
 	}
 
@@ -544,7 +543,7 @@ public class TriviaControl : MonoBehaviour
 
 	public void GetInstitutions()
 	{
-		bItemAdded = false;
+		bListInstitutions = false;
 		if (IdentificarConexion.singleton.conexion) {
 			ControlDB.singleton.GetInstitutions ();
 		} else {

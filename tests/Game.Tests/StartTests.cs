@@ -90,6 +90,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterLogInAThreePartVersionTooFewTextsAndAFailedUpdateAreReadRight()
+        {
+            using (var play = new Play())
+            {
+                Application.version = "1.0.2";
+                try { play.Register(); play.Run("wait 8"); } finally { Application.version = "1.0"; }
+                Assert.Contains(TriviaControl.singleton.iMessages, m => m.subject == "Version");
+                var texts = TriviaControl.singleton.FiltrarPreguntasDifficulty("admision", 1);
+                Assert.Equal(texts.Length, TriviaControl.singleton.FiltrarPreguntasDifficulty("admision", 1, texts.Length, 2).Length);
+                play.Server.Stop();
+                PlayerStatistic.myIstance.AddCoinsToPlayer(10);
+                play.Run("wait 10");
+                Assert.False(TriviaControl.singleton.bUpdated);
+                Assert.True(TriviaControl.singleton.bLoged);
+            }
+        }
+
+        [Fact]
         public void LlamadoDBSendsGetWithoutEmptyValuesAndPostAsAForm()
         {
             using (var play = new Play())
