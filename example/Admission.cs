@@ -21,7 +21,6 @@ namespace Example
             var panel = Obj("QuestionPanel", go);
             canvas.questionAnim = panel.Add<Animator>();
             canvas.questionText = Tmp("QuestionText", panel);
-            canvas.questionText.gameObject.Add<TextMeshPro>();
             canvas.timeText = Tmp("TimeText", panel);
             canvas.questionQuantityText = Tmp("QuestionCount", panel);
 
@@ -41,7 +40,6 @@ namespace Example
                 var button = Btn("Answer" + "ABCD"[i], answers, () => canvas.Response(index));
                 button.GetComponent<Image>().sprite = canvas.defaultAnswer;
                 canvas.possibleAnswersTexts[i] = Tmp("Answer" + "ABCD"[i] + "Text", button.gameObject);
-                canvas.possibleAnswersTexts[i].gameObject.Add<TextMeshPro>();
             }
             canvas.normalAnswerColor = Color.white;
             canvas.wrongAnswerColor = Color.red;

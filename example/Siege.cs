@@ -12,7 +12,7 @@ namespace Example
             var canvas = go.Add<SiegeCanvas>();
             var siege = go.Add<SiegeQuestions>();
             siege.MoreLifeBuff = buildings.MejoresArmaduras;
-            // Scaled by the scene's mapSiegeNumber (5) in Awake: the castle has 100 life, five hits.
+            // Scaled by the siege's number (6 to 8) in Awake: the first castle has 120 life, six hits.
             siege.castleLife = 20f;
             var exit = go.Add<SceneCtrl>();
             exit.waitSceneName = "MapScene";

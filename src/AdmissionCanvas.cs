@@ -47,8 +47,11 @@ public class AdmissionCanvas : MonoBehaviour
 
     public void SetQuestion(QuestionMS q)
     {
+        // A reveal still running from the last question would fight the new one over
+        // maxVisibleCharacters.
+        StopAllCoroutines();
         questionText.text = q.question;
-        TextReveal.Reveal(questionText.GetComponent<TextMeshPro>(), .05f);
+        StartCoroutine(TextReveal.Reveal(questionText, .05f));
         // Passing -1 clears all four highlight bools before the new question appears.
         AnimResponse(-1);
 
@@ -58,8 +61,10 @@ public class AdmissionCanvas : MonoBehaviour
         {
             possibleAnswersTexts[i].text = q.options[i];
             possibleAnswersTexts[i].color = normalAnswerColor;
-            TextReveal.Reveal(possibleAnswersTexts[i].GetComponent<TextMeshPro>(), .05f);
-            // This re-enables buttons that MakeUnInteractable or MakeAllUnInteractable turned off.
+            StartCoroutine(TextReveal.Reveal(possibleAnswersTexts[i], .05f));
+            // This re-enables buttons that MakeUnInteractable or MakeAllUnInteractable turned off,
+            // with their default sprite back.
+            possibleAnswersTexts[i].transform.parent.GetComponent<Image>().sprite = defaultAnswer;
             possibleAnswersTexts[i].transform.parent.GetComponent<Button>().interactable = true;
         }
 

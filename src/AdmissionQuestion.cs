@@ -91,6 +91,7 @@ public class AdmissionQuestion : MonoBehaviour
             {
                 ps.AddItemToPlayer(6, "Ticket6");
                 SceneManager.LoadScene("MapScene");
+                yield break;
             }
 
             totalAmountOfQuestions = questions.Length;

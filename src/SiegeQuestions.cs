@@ -24,6 +24,7 @@ public class SiegeQuestions : MonoBehaviour
     float t;
     bool asking = false;
     int randomQuestion;
+    Coroutine sand;
 
     [Header("Passive Power Up")]
     public buildings MoreLifeBuff;
@@ -54,9 +55,9 @@ public class SiegeQuestions : MonoBehaviour
     {
         CheckForPassives();
 
-        // Castle life scales with the siege number, e.g. 100 * 5 = 500 at the default; Start later
-        // overwrites mapSiegeNumber, after this scaling has already run.
-        castleLife *= mapSiegeNumber;
+        // Castle life scales with the siege number, e.g. 100 * 6 = 600 for the first siege; it is
+        // read here because Start sets mapSiegeNumber only after this scaling has run.
+        castleLife *= Player.singleton.inGameStats.lastSiegePlayer;
 
         castleCurrentLife = castleLife;
         playerCurrentLife = playerLife;
@@ -82,14 +83,16 @@ public class SiegeQuestions : MonoBehaviour
         mapSiegeNumber = Player.singleton.inGameStats.lastSiegePlayer;
         if (simulate)
         {
-            // Simulation fills ten empty questions; questionsReady stays false and lastQuestions
-            // stays null, so NewQuestion will not proceed in this mode.
+            // Simulation fills ten empty questions, ready at once.
             myQuestions = new Pquestion[10];
             for (int i = 0; i < 10; i++)
             {
                 Pquestion q = new Pquestion();
+                q.statement = string.Empty;
                 myQuestions[i] = q;
             }
+            questionsReady = true;
+            lastQuestions = new List<Pquestion>();
         }
         else
         {
@@ -128,13 +131,15 @@ public class SiegeQuestions : MonoBehaviour
     private void Update()
     {
         // Timing out counts as a wrong answer; asking is cleared in WrongAnswer, so this fires
-        // once per question.
+        // once per question. The buttons are disabled as Answer does, so no late answer counts.
         if (asking)
         {
             t += Time.deltaTime;
 
             if (t > timeForAnswer)
             {
+                canvas.trueButton.interactable = false;
+                canvas.falseButton.interactable = false;
                 WrongAnswer();
             }
         }
@@ -173,7 +178,9 @@ public class SiegeQuestions : MonoBehaviour
         t = 0f;
         asking = true;
 
-        StartCoroutine(canvas.MoveSandFromClock(timeForAnswer));
+        // The last question's sand may still be running when its answer came quickly.
+        if (sand != null) StopCoroutine(sand);
+        sand = StartCoroutine(canvas.MoveSandFromClock(timeForAnswer));
     }
 
     public void CheckForAnswer(bool trueOrFalse)
@@ -296,6 +303,7 @@ public class SiegeQuestions : MonoBehaviour
 
     IEnumerator PlayerWin()
     {
+        bool newSiege = mapSiegeNumber < 8 && !ps.unlockedPlaces[mapSiegeNumber];
         UnlockNextSiege();
 
         castleDamaged.Play();
@@ -318,7 +326,7 @@ public class SiegeQuestions : MonoBehaviour
         // The popups show the base amounts, not the scaled ones actually granted.
         canvas.ShowItem("Monedas", "Monedas", coins.ToString());
         canvas.ShowItem("Experiencia", "Exp", experience.ToString());
-        if (ps.unlockedPlaces[mapSiegeNumber])
+        if (newSiege)
             canvas.ShowItem("Nuevo Asedio", "Catapulta", string.Empty);
 
         canvas.ShowExitButton();

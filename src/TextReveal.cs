@@ -9,7 +9,7 @@ public class TextReveal : MonoBehaviour
     /// Shows one more character every `time` seconds. The loop runs up to and including
     /// characterCount, so the full text is shown at the end.
     /// </summary>
-    public static IEnumerator Reveal(TextMeshPro text, float time)
+    public static IEnumerator Reveal(TMP_Text text, float time)
     {
         for (int i = 0; i <= text.textInfo.characterCount; i++)
         {

@@ -200,6 +200,7 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
+        public void StopAllCoroutines() { Coroutines.StopAll(this); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
         public static void print(object message) { Debug.Log(message); }

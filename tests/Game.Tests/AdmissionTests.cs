@@ -64,6 +64,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void QuestionIsRevealedAndADisabledAnswerComesBackWhole()
+        {
+            using (var play = new Play())
+            {
+                play.Register();
+                Player.singleton.inGameStats.AddItemToPlayer(6, "Ticket6");
+                play.Run("wait 1");
+                SiegeTests.Enter(play, 5, () => Player.singleton.inGameStats.UpdateLasRoadPlayer(8), "AdmissionScene");
+                play.Run("wait 2.5");
+                var question = play.Get<TextMeshProUGUI>("QuestionText");
+                Assert.True(question.maxVisibleCharacters < question.text.Length);
+                play.Run("wait 6");
+                Assert.Equal(question.text.Length, question.maxVisibleCharacters);
+                var canvas = play.Get<AdmissionCanvas>("Admission");
+                canvas.MakeUnInteractable(0);
+                play.Run("click AnswerB", "wait 1.1");
+                Assert.Equal(canvas.defaultAnswer, play.Get<Image>("AnswerA").sprite);
+                Assert.True(play.Get<Button>("AnswerA").interactable);
+            }
+        }
+
+        [Fact]
         public void WholeTextsRoadNumberThresholdsAndTicketBack()
         {
             using (var play = new Play())

@@ -35,7 +35,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WrongAnswerHitsThePlayerAndFiveRightOnesTakeTheCastle()
+        public void WrongAnswerHitsThePlayerAndSixRightOnesTakeTheFirstCastle()
         {
             using (var play = new Play())
             {
@@ -47,6 +47,8 @@ namespace Game.Tests
                 Answer(play, false);
                 Assert.Equal(0.8f, play.Get<Image>("PlayerLife").fillAmount, 2);
                 for (int i = 0; i < 5; i++) Answer(play, true);
+                Assert.Equal(1f / 6, play.Get<Image>("CastleLife").fillAmount, 2);
+                Answer(play, true);
                 Assert.Equal(0f, play.Get<Image>("CastleLife").fillAmount, 2);
                 play.Run("wait 8");
                 string shown = play.Show();
@@ -63,24 +65,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TieLosesUnlocksOnceNotIntoRoadsTicketBackAndLifeBonus()
+        public void LateAnswerCountsNotUnlocksOnceNotIntoRoadsTicketBackAndLifeBonus()
         {
             using (var play = new Play())
             {
                 play.Register();
-                // A stone of 100 settles each exchange at once; running out of time and then answering right makes a tie.
+                // A stone of 200 settles each exchange at once; a right answer after the time ran out does not hit the castle.
                 Siege(play, 6);
                 var siege = play.Get<SiegeQuestions>("Siege");
                 Assert.Equal(100f, siege.playerLife);
-                siege.lifeLossPerAttack = 100f;
+                siege.lifeLossPerAttack = 200f;
                 play.Run("wait " + (siege.timeForAnswer + 0.1f));
                 Answer(play, true, 20);
                 Assert.Contains("text EndText: Derrota", play.Show());
+                Assert.Equal(1f, play.Get<Image>("CastleLife").fillAmount);
                 Assert.False(Player.singleton.inGameStats.unlockedPlaces[6]);
                 foreach (int n in new[] { 6, 7, 6, 8 })
                 {
                     Siege(play, n);
-                    play.Get<SiegeQuestions>("Siege").lifeLossPerAttack = 100f;
+                    play.Get<SiegeQuestions>("Siege").lifeLossPerAttack = 200f;
                     Answer(play, true, 20);
                     Assert.Contains("text EndText: Victoria", play.Show());
                 }
