@@ -203,7 +203,8 @@ public class AdmissionQuestion : MonoBehaviour
     public void EndOfFloor()
     {
         isTimeOn = false;
-        pressed = false;
+        // Held, so an answer clicked once the floor has ended does not end it and reward it again.
+        pressed = true;
 
         // Example: 7 correct out of 10 gives 70. The result is floored, so 6 out of 9 gives 66.
         float num = answeredQuestions;

@@ -48,6 +48,7 @@ namespace Game.Tests
                 play.Register();
                 int seeAnswer = play.Held("Ver Respuesta");
                 string end = Road(play, 0, 1);
+                play.Run("click AnswerA", "wait 6");
                 Assert.Equal(0, play.Held("Ticket6"));
                 Assert.Contains("text PercentageText: 88%", end);
                 Assert.Matches("text EndTimeText: 00:[0-9]{2}", end);
