@@ -48,6 +48,7 @@ namespace Game.Tests
                 play.Register();
                 int seeAnswer = play.Held("Ver Respuesta");
                 string end = Road(play, 0, 1);
+                play.Run("click AnswerA", "wait 6");
                 Assert.Equal(0, play.Held("Ticket6"));
                 Assert.Contains("text PercentageText: 88%", end);
                 Assert.Matches("text EndTimeText: 00:[0-9]{2}", end);
@@ -60,6 +61,28 @@ namespace Game.Tests
                 Assert.True(Player.singleton.inGameStats.unlockedPlaces[9]);
                 play.Restart();
                 Assert.True(Player.singleton.inGameStats.unlockedPlaces[9]);
+            }
+        }
+
+        [Fact]
+        public void QuestionIsRevealedAndADisabledAnswerComesBackWhole()
+        {
+            using (var play = new Play())
+            {
+                play.Register();
+                Player.singleton.inGameStats.AddItemToPlayer(6, "Ticket6");
+                play.Run("wait 1");
+                SiegeTests.Enter(play, 5, () => Player.singleton.inGameStats.UpdateLasRoadPlayer(8), "AdmissionScene");
+                play.Run("wait 2.5");
+                var question = play.Get<TextMeshProUGUI>("QuestionText");
+                Assert.True(question.maxVisibleCharacters < question.text.Length);
+                play.Run("wait 6");
+                Assert.Equal(question.text.Length, question.maxVisibleCharacters);
+                var canvas = play.Get<AdmissionCanvas>("Admission");
+                canvas.MakeUnInteractable(0);
+                play.Run("click AnswerB", "wait 1.1");
+                Assert.Equal(canvas.defaultAnswer, play.Get<Image>("AnswerA").sprite);
+                Assert.True(play.Get<Button>("AnswerA").interactable);
             }
         }
 
