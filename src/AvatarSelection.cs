@@ -12,6 +12,7 @@ public class AvatarSelection : MonoBehaviour
     private float avatarWidth;
 
     private float nextPadding;
+    private float currentPadding;
 
     public Button leftArrow;
     public Button rightArrow;
@@ -37,6 +38,7 @@ public class AvatarSelection : MonoBehaviour
         }
 
         avatarWidth = avatars[0].GetComponent<LayoutElement>().preferredWidth;
+        currentPadding = layout.padding.left;
 
         leftArrow.onClick.AddListener(() =>
         {
@@ -126,7 +128,8 @@ public class AvatarSelection : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int newPadding = (int)Mathf.Lerp(layout.padding.left, nextPadding, transitionSpeed * Time.deltaTime);
+        currentPadding = Mathf.Lerp(currentPadding, nextPadding, transitionSpeed * Time.deltaTime);
+        int newPadding = Mathf.RoundToInt(currentPadding);
         RectOffset newRectOffset = new RectOffset(newPadding, 0, 0, 0);
 
         layout.padding = newRectOffset;

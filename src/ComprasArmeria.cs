@@ -102,10 +102,7 @@ public class ComprasArmeria : MonoBehaviour {
 	void Update () {
 
 		//Si el jugador no cuenta con el dinero suficiente el boton no sea activo y por ende no se pueda interactuar con él
-		if (PlayerStatistic.myIstance.playerCoins < precio) {
-			// Only ever turns the button off. Nothing in this class turns it back on.
-			botonCompra.interactable = false;
-		}
+		botonCompra.interactable = PlayerStatistic.myIstance.playerCoins >= precio;
 		
 
 		//Logica para saber cuando solo se hizo click en la pantalla o se deslizo el mouse por ella

@@ -9,7 +9,9 @@ public class ErrorControl : MonoBehaviour {
 	public Text txtMensaje;
 
 	void Awake(){
-        // The last instance to wake replaces the singleton and survives scene loads.
+        // The last instance to wake replaces the singleton, destroying the previous one, and
+        // survives scene loads.
+        if (singleton != null) Destroy(singleton.gameObject);
         singleton = this;
 		DontDestroyOnLoad(gameObject);
 		canvasError.SetActive(false);

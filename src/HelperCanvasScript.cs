@@ -34,6 +34,7 @@ public class HelperCanvasScript : MonoBehaviour
         if (Input.GetTouch(0).phase == TouchPhase.Began)
         {
             startPos = Input.GetTouch(0).position;
+            nextPos = startPos;
             touched = true;
 
             Debug.Log("Began");
@@ -49,8 +50,8 @@ public class HelperCanvasScript : MonoBehaviour
 
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
-                // `nextPos` is updated only on Moved phases. A tap with no movement therefore
-                // measures against the last stored position.
+                // `nextPos` starts at the touch's own start and is updated only on Moved phases,
+                // so a tap with no movement measures no distance.
                 Vector2 moved = nextPos - startPos;
                 startPos = nextPos;
 

@@ -43,9 +43,8 @@ public class HouseCanvas : MonoBehaviour
 
         playerExp.SetText(pexp.ToString());
 
-        // The level is computed from the listed experience, not from pexp, so for the local player
-        // it can lag behind the shown experience.
-        playerLevel.SetText("Nivel: " + Player.singleton.inGameStats.CalculatePlayerLevel(TriviaControl.singleton.iJugadoresPorInstitucion[playerIndex].experience));
+        // The level is computed from the shown experience.
+        playerLevel.SetText("Nivel: " + Player.singleton.inGameStats.CalculatePlayerLevel(pexp));
         playerDescription.text = "Este es el humilde hogar de uno de los sabios";
 
         canvas.GetComponent<BuildingCanvas>().ShowCanvas();

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,12 +17,12 @@ public class InstitutionController : MonoBehaviour
     Vector3 distancia;
     float dista;
 
-    void Start()
+    IEnumerator Start()
     {
         insti = Player.singleton.gameObject.GetComponentInChildren<Institution>();
-        // SetStuff only yields, so unlockedPassives and the building states below can still
-        // reflect older data.
-        StartCoroutine(insti.SetStuff());
+        // Waits for SetStuff, so unlockedPassives and the building states below reflect the
+        // player list it waits for.
+        yield return StartCoroutine(insti.SetStuff());
         
         activatedBuildings = insti.unlockedPassives;
 

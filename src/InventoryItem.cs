@@ -35,15 +35,17 @@ public class InventoryItem : MonoBehaviour
         quantityText.text = defaultQuantity;
         yield return new WaitUntil(() => ControlDB.singleton.eItemsListed == tipoEstado.listo);
         Pitem[] items =  TriviaControl.singleton.iListItem;
+        bool encontrado = false;
         foreach (Pitem item in items)
         {
             if (item.name.Equals(itemName))
             {
                 Debug.Log("actualizando "+itemName+": "+item.amount);
                 quantityText.text = preLabel + item.amount;
+                encontrado = true;
             }
         }
-        if (quantityText.text == defaultQuantity)
+        if (!encontrado)
         {
             quantityText.text = "Error";
         }

@@ -11,7 +11,7 @@ public class Login : MonoBehaviour
     }
 
     public void LogIn(){
-        if (PlayerPrefs.GetString("username")!= null)
+        if (PlayerPrefs.GetString("username")!= string.Empty)
         {
             authPanel.SetActive(false);
         }

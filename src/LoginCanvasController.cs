@@ -65,7 +65,6 @@ public class LoginCanvasController : MonoBehaviour
         if (!EmptyPPs() && IdentificarConexion.singleton.conexion)
         {
             userField.text = PlayerPrefs.GetString("usuario");
-            passField.text = PlayerPrefs.GetString("contra");
             LogInAuto();
 
         }
@@ -112,7 +111,7 @@ public class LoginCanvasController : MonoBehaviour
     /// </summary>
     private void LogInAuto()
     {
-        if (EmptyFields())
+        if (EmptyPPs())
         {
             return;
         }
@@ -121,7 +120,8 @@ public class LoginCanvasController : MonoBehaviour
             return;
         }
         loadingPanel.SetActive(true);
-        TriviaControl.singleton.Login(userField.text, passField.text);
+        // La contraseña guardada ya está cifrada, así que se envía tal cual
+        TriviaControl.singleton.Login(userField.text, PlayerPrefs.GetString("contra"), true);
 
         StartCoroutine(CheckForLogin());
 
@@ -158,7 +158,11 @@ public class LoginCanvasController : MonoBehaviour
             GetComponent<SceneCtrl>().WaitForStartScene();
             Player.singleton.UpdateLocalPlayer();
             PlayerPrefs.SetString("usuario", userField.text);
-            PlayerPrefs.SetString("contra", passField.text);
+            // Se guarda la contraseña cifrada, como se envía; tras un login automático ya está guardada
+            if (!EmptyFields())
+            {
+                PlayerPrefs.SetString("contra", Encrypter.EncryptString(passField.text, 2));
+            }
         }
         else if (iterator < errorCount && ControlDB.singleton.eLogin != tipoEstado.error)
         {

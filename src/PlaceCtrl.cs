@@ -84,11 +84,11 @@ public class PlaceCtrl : MonoBehaviour
                     {
                         int tI = hit.transform.GetComponent<TicketCtrl>().GetTicketNumber();
 
-                        // Without a matching item the listeners stay as they were last set, so the
-                        // button keeps any earlier action.
+                        // Earlier actions are cleared first, so without a matching item the button
+                        // does nothing.
+                        myPlaces[placeObjName].enterButton.onClick.RemoveAllListeners();
                         if (ps.amountOfItems[tI] > 0)
                         {
-                            myPlaces[placeObjName].enterButton.onClick.RemoveAllListeners();
                             // Listeners run in the order added: the ticket is spent, then the
                             // scene changes.
                             myPlaces[placeObjName].enterButton.onClick.AddListener(() => ps.SubstractItemToPlayer(tI));

@@ -253,12 +253,12 @@ public class TriviaControl : MonoBehaviour
 		return lpFinal.ToArray ();
 	}
 
-	public void Login(string uss, string pss)
+	public void Login(string uss, string pss, bool cifrada = false)
 	{
 		if (IdentificarConexion.singleton.conexion)
 		{
-			//Usuario con conexión
-			ControlDB.singleton.Login (uss, Encrypter.EncryptString (pss, 2));
+			//Usuario con conexión; una contraseña ya cifrada se envía tal cual
+			ControlDB.singleton.Login (uss, cifrada ? pss : Encrypter.EncryptString (pss, 2));
 			PlayerPrefs.SetString ("usuario", uss);
 		} else
 		{

@@ -37,7 +37,7 @@ namespace Game.Tests
                 play.Run("click WindMillButton", "wait 1", "tap 4");
                 shown = play.Show();
                 Assert.Contains("text ExpText: 5325", shown);
-                Assert.Contains("text HouseName: Hogar de ana\n  text HouseLevel: Nivel: 1\n  text HouseExp: 5325", shown);
+                Assert.Contains("text HouseName: Hogar de ana\n  text HouseLevel: Nivel: 8\n  text HouseExp: 5325", shown);
                 Assert.Matches("text MolinoDeVientoTime: 11:5\\d\n", shown);
                 Assert.Contains("button WindMillButton (greyed)", shown);
 
@@ -46,6 +46,24 @@ namespace Game.Tests
                 play.Open("InstitutionButton");
                 Assert.Matches("text MolinoDeVientoTime: 11:5\\d\n", play.Show());
                 Assert.Contains("button WindMillButton (greyed)", play.Show());
+            }
+        }
+
+        [Fact]
+        public void BuildingsShowWhatExperienceWonSinceLogInUnlocks()
+        {
+            using (var play = new Play())
+            {
+                RankingTests.Member(play, "bea", 3, 2900);
+                play.Register();
+                // As a siege does: the player's experience only; the scene opens while the
+                // institution's players are fetched again.
+                Player.singleton.inGameStats.AddExpToPlayer(3200);
+                TriviaControl.singleton.GetJugadoresPorInstitucion();
+                UnityEngine.SceneManagement.SceneManager.LoadScene("InstitutionScene");
+                play.Run("wait 8");
+                Assert.True(Host.Find("TorreDeLaExperiencia").activeSelf);
+                Assert.False(Host.Find("MejoresArmaduras").activeSelf);
             }
         }
 

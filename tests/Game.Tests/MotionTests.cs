@@ -118,6 +118,13 @@ namespace Game.Tests
                 Assert.True(anim.GetBool("Show"));
                 play.Run("drag 300 500 800 500");
                 Assert.False(anim.GetBool("Show"));
+                // A tap that does not move, away from where the last swipe ended.
+                foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+                {
+                    Input.SetTouches(new Touch { position = new Vector2(900, 500), phase = phase });
+                    Engine.Frame();
+                }
+                Assert.False(anim.GetBool("Show"));
             }
         }
 

@@ -19,6 +19,14 @@ namespace Game.Tests
                 play.Run("wait 1");
                 Assert.Equal("LoginScene", play.Scene);
                 Assert.True(Connected());
+                // No user was ever saved: the log-in panel stays.
+                var auth = new GameObject("Auth");
+                var panel = auth.AddComponent<Control>().userLogin = new GameObject("UserLogin");
+                auth.AddComponent<Login>().LogIn();
+                Assert.True(panel.activeSelf);
+                // The next avatar glides all the way to the centre.
+                play.Run("click ChooseAvatarButton", "click AvatarRight", "wait 5");
+                Assert.Equal(-200, play.Get<UnityEngine.UI.HorizontalLayoutGroup>("AvatarLayout").padding.left);
                 play.Server.Stop();
                 play.Restart();
                 play.Run("wait 1");
@@ -52,9 +60,12 @@ namespace Game.Tests
                 Assert.Contains("ErrorText: Error al intentar iniciar sesión: Usuario o contraseña incorrectos", play.Show());
                 play.Run("type PassField secreta", "click LoginButton", "wait 5");
                 Assert.Equal("StartScene", play.Scene);
+                string saved = PlayerPrefs.GetString("contra");
+                Assert.NotEqual("secreta", saved);
                 play.Restart();
                 play.Run("wait 5");
                 Assert.Equal("StartScene", play.Scene);
+                Assert.Equal(saved, PlayerPrefs.GetString("contra"));
                 Assert.Contains("text ExpText: 0", play.Show());
             }
         }
