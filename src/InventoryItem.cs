@@ -35,17 +35,17 @@ public class InventoryItem : MonoBehaviour
         quantityText.text = defaultQuantity;
         yield return new WaitUntil(() => ControlDB.singleton.eItemsListed == tipoEstado.listo);
         Pitem[] items =  TriviaControl.singleton.iListItem;
-        bool encontrado = false;
+        bool found = false;
         foreach (Pitem item in items)
         {
             if (item.name.Equals(itemName))
             {
                 Debug.Log("actualizando "+itemName+": "+item.amount);
                 quantityText.text = preLabel + item.amount;
-                encontrado = true;
+                found = true;
             }
         }
-        if (!encontrado)
+        if (!found)
         {
             quantityText.text = "Error";
         }
