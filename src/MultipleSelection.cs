@@ -25,6 +25,7 @@ public class MultipleSelection : MonoBehaviour {
 	
 	public bool isTimeOn;
 	public bool isTimeFreezed;
+	Coroutine unfreeze;
 	
 	public bool pressed;
 	
@@ -161,10 +162,8 @@ public class MultipleSelection : MonoBehaviour {
 				Debug.Log("Re-Setting Questions Stack");
 			}
 			
-			// Rerolls only while the pick is recent. The first pick is never checked against the
-			// connection, and an image question with no connection can still come out of the inner
-			// loop through the outer reroll.
-			while(lastQuestions.Contains(myQuestions[randomQuestion])) {
+			// Rerolls while the pick is recent, or has an image and there is no connection.
+			while(lastQuestions.Contains(myQuestions[randomQuestion]) || (myQuestions[randomQuestion].image.id != 0 && !ConnectionUIChecker.singleton.GetIsCon())) {
 				randomQuestion = UnityEngine.Random.Range(0, myQuestions.Length);
 				
 				//Si tiene imagen y no hay conexion, cambia la pregunta
@@ -204,6 +203,7 @@ public class MultipleSelection : MonoBehaviour {
 		// disable the image button.
 		if (!pressed) {
 			sumAnswerTime += t;
+			if (unfreeze != null) StopCoroutine(unfreeze);
 			isTimeOn = false;
 			pressed = true;
 			GetComponent<CanvasMS>().DisablePowerUps();
@@ -401,10 +401,10 @@ public class MultipleSelection : MonoBehaviour {
 		}
 		if (chestOpened) {
 			for(int i = 0; i < currentFloor; i++) {
-				// The int Range excludes its upper limit, so the last entry of possibleItems can
-				// never be drawn. Index 4 turns into the floor's coins again and index 5 into its
-				// experience. Index 1 gives nothing; all three are left out of the item list.
-				int itemIndex = UnityEngine.Random.Range(0, floorPanel.possibleItems.Length-1);
+				// Any entry of possibleItems can be drawn. Index 4 turns into the floor's coins again
+				// and index 5 into its experience. Index 1 gives nothing; all three are left out of
+				// the item list.
+				int itemIndex = UnityEngine.Random.Range(0, floorPanel.possibleItems.Length);
 				floorItems.Add(itemIndex);
 				if (itemIndex == 4) {
 					GiveCoins(floorAmountOfCoins);
@@ -483,23 +483,20 @@ public class MultipleSelection : MonoBehaviour {
 	public void FreezeTimeToAnswer(float amount) {
 		GetComponent<CanvasMS>().DisablePowerUps();
 		GetComponent<CanvasMS>().FreezeClockTrigger(true);
-		// Saves the current time, including its per-question bonus, as the base, so the next
-		// question's time is built from that larger value.
-		tta = timeToAnswer;
 		isTimeOn = false;
 		isTimeFreezed = true;
-		StartCoroutine(UnfreezeTime(amount));
+		unfreeze = StartCoroutine(UnfreezeTime(amount));
 		
 		ps.amountOfItems[2]--;
 		UpdateItem ("Congela Tiempo", ps.amountOfItems[2]);
 	}
 	
 	/// <summary>
-	/// Called right after isTimeFreezed is set, so it always takes the first branch and never
-	/// unfreezes. The clock stays stopped until the player answers or the next question resets it.
+	/// Called right after isTimeFreezed is set: starts the clock again after amount seconds, unless
+	/// the player answers first (CheckForAnswer stops it).
 	/// </summary>
 	public IEnumerator UnfreezeTime(float amount) {
-		if (isTimeFreezed) {
+		if (!isTimeFreezed) {
 			yield return new WaitForSeconds(0f);
 		} else {
 			yield return new WaitForSeconds(amount);

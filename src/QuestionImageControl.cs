@@ -16,6 +16,8 @@ public class QuestionImageControl : MonoBehaviour {
 
     private Image image;
 
+    private Sprite lastSprite;
+
     private void Awake() {
         if (singleton == null) {
             singleton = this;
@@ -36,9 +38,7 @@ public class QuestionImageControl : MonoBehaviour {
 
     IEnumerator DownloadImg(Pimages img) {
         Texture2D t = new Texture2D(1 , 1);
-        string url = IdentificarConexion.singleton.config.host + "/files/image/name/" + img.image_dir + "/" + img.name;
-        // Only spaces are escaped; other characters in names go into the URL as they are.
-        url = url.Replace(" ", "%20");
+        string url = IdentificarConexion.singleton.config.host + "/files/image/name/" + System.Uri.EscapeDataString(img.image_dir) + "/" + System.Uri.EscapeDataString(img.name);
         
         WWW www = new WWW(url);
         
@@ -47,10 +47,16 @@ public class QuestionImageControl : MonoBehaviour {
         // Load errors are not checked. On failure the texture keeps whatever LoadImageIntoTexture
         // leaves in it.
         www.LoadImageIntoTexture(t);
+        www.Dispose();
         
         Sprite sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
         
-        image.sprite = sprite;
+        // The previous image's sprite and texture are released once a new one replaces them.
+        if (lastSprite != null) {
+            Destroy(lastSprite.texture);
+            Destroy(lastSprite);
+        }
+        image.sprite = lastSprite = sprite;
         
         float aspecto = 0;
         
@@ -84,10 +90,9 @@ public class QuestionImageControl : MonoBehaviour {
                 height = width * aspecto;
             }
         } else {
-            // Square images use the parent width for both sides, even if the parent is shorter
-            // than it is wide.
-            height = parentTrans.sizeDelta.x;
-            width = parentTrans.sizeDelta.x;
+            // Square images take the parent's shorter side for both sides.
+            height = Mathf.Min(parentTrans.sizeDelta.x, parentTrans.sizeDelta.y);
+            width = height;
         }
         
         imageGameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);

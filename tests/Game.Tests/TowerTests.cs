@@ -75,8 +75,11 @@ namespace Game.Tests
                 Assert.Equal("FiftyFifty is greyed\n", play.Run("click FiftyFifty"));
                 Answer(play, true);
                 string frozen = Question(play);
-                play.Run("click CongelaTiempo", "wait 20");
+                play.Run("click CongelaTiempo", "wait 4");
                 Assert.True(play.Get<Image>("FrozenSand").enabled);
+                play.Run("wait 1.1");
+                Assert.False(play.Get<Image>("FrozenSand").enabled);
+                Assert.True(play.Get<MultipleSelection>("QuestionCanvas").isTimeOn);
                 Assert.Equal(frozen, Question(play));
                 Answer(play, true);
                 string right = Option(play, true);
@@ -131,6 +134,9 @@ namespace Game.Tests
                 QuestionImageControl.singleton.ChangeImage(new Pimages { name = "torre.png", image_dir = "images" });
                 play.Run("wait 1");
                 Assert.Equal(new Vector2(100, 200), image.sizeDelta);
+                QuestionImageControl.singleton.ChangeImage(new Pimages { name = "escudo.png", image_dir = "images" });
+                play.Run("wait 1");
+                Assert.Equal(new Vector2(200, 200), image.sizeDelta);
             }
         }
     }
