@@ -483,6 +483,9 @@ public class MultipleSelection : MonoBehaviour {
 	public void FreezeTimeToAnswer(float amount) {
 		GetComponent<CanvasMS>().DisablePowerUps();
 		GetComponent<CanvasMS>().FreezeClockTrigger(true);
+		// Saves the current time, including its per-question bonus, as the base, so the next
+		// question's time is built from that larger value.
+		tta = timeToAnswer;
 		isTimeOn = false;
 		isTimeFreezed = true;
 		unfreeze = StartCoroutine(UnfreezeTime(amount));
