@@ -329,8 +329,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eRecover = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("Recover");
-			JsonObject<string> respuesta = JsonUtility.FromJson<JsonObject<string>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("Recover");
+			JsonObject<string> respuesta = JsonUtility.FromJson<JsonObject<string>>(servicio.respuesta);
 			recoveryResponse = respuesta.message;
 			if(respuesta.code.Equals("200")){
 
@@ -353,8 +353,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eLogin = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("Login");
-			JsonObject<Pplayer> respuesta = JsonUtility.FromJson<JsonObject<Pplayer>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("Login");
+			JsonObject<Pplayer> respuesta = JsonUtility.FromJson<JsonObject<Pplayer>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				player = respuesta.response;
 				
@@ -367,7 +367,7 @@ public class ControlDB : MonoBehaviour {
 					UpdateUser(player.coins.ToString(),player.experience.ToString(),player.leyenda,player.avatar);
 				}
 				eLogin = tipoEstado.listo;
-				PlayerPrefs.SetString("login",ordenador.respuesta);
+				PlayerPrefs.SetString("login",servicio.respuesta);
 			}else{
 				eLogin = tipoEstado.error;
 				ErrorControl.singleton.MostrarError("Error al intentar iniciar sesión: "+respuesta.message);
@@ -387,8 +387,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eAdded = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("CrearUsuario");
-			JsonObject<Pplayer> respuesta = JsonUtility.FromJson<JsonObject<Pplayer>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("CrearUsuario");
+			JsonObject<Pplayer> respuesta = JsonUtility.FromJson<JsonObject<Pplayer>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				player = respuesta.response;
 				eAdded = tipoEstado.listo;
@@ -411,8 +411,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eUpdated = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("ActualizarJugador");
-			JsonObject<Pplayer> respuesta = JsonUtility.FromJson<JsonObject<Pplayer>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("ActualizarJugador");
+			JsonObject<Pplayer> respuesta = JsonUtility.FromJson<JsonObject<Pplayer>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				player = respuesta.response;
 				TriviaControl.singleton.iPlayer = player;
@@ -436,8 +436,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eItemAdded = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("AñadirItem");
-			JsonObject<Pitem> respuesta = JsonUtility.FromJson<JsonObject<Pitem>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("AñadirItem");
+			JsonObject<Pitem> respuesta = JsonUtility.FromJson<JsonObject<Pitem>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				eItemAdded = tipoEstado.listo;
 			}else{
@@ -458,8 +458,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eItemsListed = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("ListarItems");
-			JsonObject<Pitem[]> respuesta = JsonUtility.FromJson<JsonObject<Pitem[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("ListarItems");
+			JsonObject<Pitem[]> respuesta = JsonUtility.FromJson<JsonObject<Pitem[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				listItems = respuesta.response;
 				//Verifica si hay cambios locales
@@ -477,7 +477,7 @@ public class ControlDB : MonoBehaviour {
 					}
 				}
 				eItemsListed = tipoEstado.listo;
-				PlayerPrefs.SetString("rListItems", ordenador.respuesta);
+				PlayerPrefs.SetString("rListItems", servicio.respuesta);
 			}else{
 				eItemsListed = tipoEstado.error;
 			}
@@ -495,12 +495,12 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eListInstitutions = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("ObtenerInstituciones");
-			JsonObject<Pinstitution[]> respuesta = JsonUtility.FromJson<JsonObject<Pinstitution[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("ObtenerInstituciones");
+			JsonObject<Pinstitution[]> respuesta = JsonUtility.FromJson<JsonObject<Pinstitution[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				listInstitutions = respuesta.response;
 				eListInstitutions = tipoEstado.listo;
-				PlayerPrefs.SetString("rListInstituciones", ordenador.respuesta);
+				PlayerPrefs.SetString("rListInstituciones", servicio.respuesta);
 			}else{
 				eListInstitutions = tipoEstado.error;
 				ErrorControl.singleton.MostrarError("Error buscando información de las instituciones: "+respuesta.message);
@@ -519,11 +519,11 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eJugadoresPorInstitucion = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("JugadoresInstitucion");
-			JsonObject<Pplayer[]> respuesta = JsonUtility.FromJson<JsonObject<Pplayer[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("JugadoresInstitucion");
+			JsonObject<Pplayer[]> respuesta = JsonUtility.FromJson<JsonObject<Pplayer[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				playersInstitucion = respuesta.response;
-				PlayerPrefs.SetString("rJugadoresPorInstitucion", ordenador.respuesta);
+				PlayerPrefs.SetString("rJugadoresPorInstitucion", servicio.respuesta);
 				eJugadoresPorInstitucion = tipoEstado.listo;
 			}else{
 				eJugadoresPorInstitucion = tipoEstado.error;
@@ -542,8 +542,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eItemEdited = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("IncrementarItem");
-			JsonObject<Pitem> respuesta = JsonUtility.FromJson<JsonObject<Pitem>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("IncrementarItem");
+			JsonObject<Pitem> respuesta = JsonUtility.FromJson<JsonObject<Pitem>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				item = respuesta.response;
 				eItemEdited = tipoEstado.listo;
@@ -564,12 +564,12 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			ePreguntas = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("ObtenerPreguntasPor");
-			JsonObject<Pquestion[]> respuesta = JsonUtility.FromJson<JsonObject<Pquestion[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("ObtenerPreguntasPor");
+			JsonObject<Pquestion[]> respuesta = JsonUtility.FromJson<JsonObject<Pquestion[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				preguntas = respuesta.response;
 				ePreguntas = tipoEstado.listo;
-				WriteFileUtility("msquestions", ordenador.respuesta);
+				WriteFileUtility("msquestions", servicio.respuesta);
 			}else{
 				ePreguntas = tipoEstado.error;
 				ErrorControl.singleton.MostrarError("Error buscando preguntas: "+respuesta.message);
@@ -588,12 +588,12 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			ePreguntasFV = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("ObtenerPreguntasPor");
-			JsonObject<Pquestion[]> respuesta = JsonUtility.FromJson<JsonObject<Pquestion[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("ObtenerPreguntasPor");
+			JsonObject<Pquestion[]> respuesta = JsonUtility.FromJson<JsonObject<Pquestion[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				preguntasFV = respuesta.response;
 				ePreguntasFV = tipoEstado.listo;
-				WriteFileUtility("fvquestions", ordenador.respuesta);
+				WriteFileUtility("fvquestions", servicio.respuesta);
 			}else{
 				ePreguntasFV = tipoEstado.error;
 				ErrorControl.singleton.MostrarError("Errorbuscando preguntas: "+respuesta.message);
@@ -612,12 +612,12 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			ePreguntasAdmision = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("ObtenerPreguntasPor");
-			JsonObject<Pquestion[]> respuesta = JsonUtility.FromJson<JsonObject<Pquestion[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("ObtenerPreguntasPor");
+			JsonObject<Pquestion[]> respuesta = JsonUtility.FromJson<JsonObject<Pquestion[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				preguntasAdmision = respuesta.response;
 				ePreguntasAdmision = tipoEstado.listo;
-				WriteFileUtility("admquestions", ordenador.respuesta);
+				WriteFileUtility("admquestions", servicio.respuesta);
 			}else{
 				ePreguntasAdmision = tipoEstado.error;
 				ErrorControl.singleton.MostrarError("Errorbuscando preguntas: "+respuesta.message);
@@ -636,8 +636,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eTopJugadores = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("TopJugadores");
-			JsonObject<Pplayer[]> respuesta = JsonUtility.FromJson<JsonObject<Pplayer[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("TopJugadores");
+			JsonObject<Pplayer[]> respuesta = JsonUtility.FromJson<JsonObject<Pplayer[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				topJugadores = respuesta.response;
 				eTopJugadores = tipoEstado.listo;
@@ -659,8 +659,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eTopInstituciones = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("TopInstituciones");
-			JsonObject<Pinstitution2[]> respuesta = JsonUtility.FromJson<JsonObject<Pinstitution2[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("TopInstituciones");
+			JsonObject<Pinstitution2[]> respuesta = JsonUtility.FromJson<JsonObject<Pinstitution2[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				topInstituciones = respuesta.response;
 				eTopInstituciones = tipoEstado.listo;
@@ -681,8 +681,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eTopRegiones = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("TopRegiones");
-			JsonObject<Pregion2[]> respuesta = JsonUtility.FromJson<JsonObject<Pregion2[]>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("TopRegiones");
+			JsonObject<Pregion2[]> respuesta = JsonUtility.FromJson<JsonObject<Pregion2[]>>(servicio.respuesta);
 			if(respuesta.code == "200"){
 				topRegiones = respuesta.response;
 				eTopRegiones = tipoEstado.listo;
@@ -703,8 +703,8 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eMessages = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("GetMessages");
-			string respuesta = ordenador.respuesta;
+			ServicesTypes servicio = configuracion.GetService("GetMessages");
+			string respuesta = servicio.respuesta;
 			if(respuesta == "400"){
 				eMessages = tipoEstado.error;
 			}else{
@@ -739,9 +739,9 @@ public class ControlDB : MonoBehaviour {
 		if(Time.time >= tCaducidad){
 			eUpdateEmail = tipoEstado.error;
 		}else{
-			ServicesTypes ordenador = configuracion.GetService("UpdateEmail");
-			string respuesta = ordenador.respuesta;
-			JsonObject<string> jsonRespuesta = JsonUtility.FromJson<JsonObject<string>>(ordenador.respuesta);
+			ServicesTypes servicio = configuracion.GetService("UpdateEmail");
+			string respuesta = servicio.respuesta;
+			JsonObject<string> jsonRespuesta = JsonUtility.FromJson<JsonObject<string>>(servicio.respuesta);
 			if(jsonRespuesta.code == "400"){
 				eUpdateEmail = tipoEstado.error;
 			}else{
