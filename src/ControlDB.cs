@@ -740,7 +740,6 @@ public class ControlDB : MonoBehaviour {
 			eUpdateEmail = tipoEstado.error;
 		}else{
 			ServicesTypes servicio = configuracion.GetService("UpdateEmail");
-			string respuesta = servicio.respuesta;
 			JsonObject<string> jsonRespuesta = JsonUtility.FromJson<JsonObject<string>>(servicio.respuesta);
 			if(jsonRespuesta.code == "400"){
 				eUpdateEmail = tipoEstado.error;
