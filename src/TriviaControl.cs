@@ -238,10 +238,10 @@ public class TriviaControl : MonoBehaviour
 			{
 				for (int i = 0; i < _cantidadP; i++)
 				{
-					Pquestion technical = lpProvisional [UnityEngine.Random.Range (0, lpProvisional.Count)];
-					lpFinal.Add (technical);
-					lpProvisional.Remove (technical);
-					lpPreguntasFiltradas.Remove (technical);
+					Pquestion elegida = lpProvisional [UnityEngine.Random.Range (0, lpProvisional.Count)];
+					lpFinal.Add (elegida);
+					lpProvisional.Remove (elegida);
+					lpPreguntasFiltradas.Remove (elegida);
 				}
 				lpPreguntasFiltradas.RemoveAll (x => x.text.id == actual.text.id);
 			}
@@ -348,13 +348,13 @@ public class TriviaControl : MonoBehaviour
 
 		// The second argument of AddItem is the amount. Items 0 to 3 get 2 and items from index 4
 		// on get 0, because the value is never reset to 2.
-		int categoria = 2;
+		int cantidad = 2;
 		for (int i = 0; i < itemsNuevos.Length; i++)
 		{
 			if (i > 3 && i < 6) {
-				categoria = 0;
+				cantidad = 0;
 			}
-			AddItem (itemsNuevos [i], "" + categoria);
+			AddItem (itemsNuevos [i], "" + cantidad);
 		}
 
 		bListItems = false;
@@ -603,18 +603,18 @@ public class TriviaControl : MonoBehaviour
 			StartCoroutine (EsperarEditItem ());
 		} else
 		{			
-			Pitem iItem=null;
+			Pitem item=null;
 			foreach (Pitem i in singleton.iListItem)
 			{
 				if (i.id == int.Parse(itemID)) {
-					iItem = i;
+					item = i;
 					break;
 				}
 			}
-			if (iItem != null) {
+			if (item != null) {
 				
-				Debug.Log ("Editando item offline " + iItem.name + " : " + newAmount);
-				ControlDB.singleton.EditItemOff (iItem.name, "" + newAmount);
+				Debug.Log ("Editando item offline " + item.name + " : " + newAmount);
+				ControlDB.singleton.EditItemOff (item.name, "" + newAmount);
 			}
 			// Local changes are marked even when no item matched the id.
 			hayCambiosLocales = true;
