@@ -19,14 +19,13 @@ public class ConfigurationFile : ScriptableObject
     {
         // The copy shares the same servicios array, so replies stored through the copy show up in
         // the original. urlMarket and ocupado are not copied.
-        ConfigurationFile yeison = new ConfigurationFile
+        return new ConfigurationFile
         {
             LoggearResultados = this.LoggearResultados,
             host = this.host,
             servicios = this.servicios,
             log = this.log
         };
-        return yeison;
     }
 
     public ServicesTypes GetService(string name)
