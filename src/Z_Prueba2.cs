@@ -64,14 +64,14 @@ public class Pmessages {
 	/// fields and an integer id or it throws. Extra fields are ignored. For example,
 	/// "7$a$b$Version$Hi$" gives an empty url and a version message.
 	/// </summary>
-	public Pmessages(string p){
-		string[] desc = p.Split(new[] { '$' });
-		id = int.Parse(desc[0]);
-		start = desc[1];
-		end = desc[2];
-		subject = desc[3];
-		message = desc[4];
-		url = desc[5];
+	public Pmessages(string registro){
+		string[] campos = registro.Split(new[] { '$' });
+		id = int.Parse(campos[0]);
+		start = campos[1];
+		end = campos[2];
+		subject = campos[3];
+		message = campos[4];
+		url = campos[5];
 	}
 }
 
