@@ -170,7 +170,7 @@ public class MultipleSelection : MonoBehaviour {
 				while(myQuestions[randomQuestion].image.id != 0 && !ConnectionUIChecker.singleton.GetIsCon()) {
 					// If every question has an image and there is no connection, this loop never
 					// ends.
-					randomQuestion = randomQuestion = UnityEngine.Random.Range(0, myQuestions.Length);
+					randomQuestion = UnityEngine.Random.Range(0, myQuestions.Length);
 				}
 			}
 			
@@ -235,10 +235,10 @@ public class MultipleSelection : MonoBehaviour {
 		yield return new WaitForSeconds(wait);
 		GetComponent<CanvasMS>().PaintCorrectAnswer(myQuestions[randomQuestion].answer - 1);
 		if (answerSound) {
-			GameObject tempObj = Instantiate(correctAnswerSound) as GameObject;
+			GameObject tempObj = Instantiate(correctAnswerSound);
 			Destroy(tempObj, 4f);
 		} else {
-			GameObject tempObj = Instantiate(wrongAnswerSound) as GameObject;
+			GameObject tempObj = Instantiate(wrongAnswerSound);
 			Destroy(tempObj, 4f);
 		}
 		answerSound = false;
@@ -274,7 +274,7 @@ public class MultipleSelection : MonoBehaviour {
 		// Divides by the floor size, not by the number of answers. Skipped questions add no time.
 		meanAnswerTime = sumAnswerTime / maxQuestionsPerFloor;
 		
-		hitPercentaje = Mathf.Floor(((float)answeredQuestions / (float)maxQuestionsPerFloor) * 100);
+		hitPercentaje = Mathf.Floor(((float)answeredQuestions / maxQuestionsPerFloor) * 100);
 
 		// Each correct answer earns full experience and each wrong one half. On floor 2 with 3
 		// correct, 2 wrong and 25 per question: (75+50)*2 - 25*2 = 200.
@@ -447,7 +447,7 @@ public class MultipleSelection : MonoBehaviour {
 		}
 		
 		floorPanel.ShowItems(floorItems);
-		GameObject tempObj = Instantiate(trumpetSound) as GameObject;
+		GameObject tempObj = Instantiate(trumpetSound);
 		Destroy(tempObj, 4f);
 	}
 	
