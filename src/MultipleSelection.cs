@@ -42,7 +42,7 @@ public class MultipleSelection : MonoBehaviour {
 	public float timeToShowAnswer = 1f;
 	public float timeToKeepShowingAnswer = 2f;
 	public float timeForNewQuestion = 4f;
-	float tta;
+	float baseTimeToAnswer;
 	
 	[Header("Floor")]
 	public GeneralCanvas generalCanvas;
@@ -112,7 +112,7 @@ public class MultipleSelection : MonoBehaviour {
 		
 		lastQuestions = new List<Pquestion>();
 		// Keeps the base answer time, because timeToAnswer is rebuilt for every question.
-		tta = timeToAnswer;
+		baseTimeToAnswer = timeToAnswer;
 		ps = Player.singleton.gameObject.GetComponent<PlayerStatistic>();
 		floorPanel = generalCanvas.floorPanel.GetComponent<FloorCanvas>();
 		
@@ -181,10 +181,10 @@ public class MultipleSelection : MonoBehaviour {
 				QuestionImageControl.singleton.ChangeImage(myQuestions[randomQuestion].image);
 			}
 			
-			int tam = myQuestions[randomQuestion].statement.Split(' ').Length;
+			int wordCount = myQuestions[randomQuestion].statement.Split(' ').Length;
 			// Gives 0.2 s per word on top of the base. With a 10 s base and 12 words that is 12.4
 			// s, doubled again by the time-buff passive.
-			timeToAnswer = tta + 0.2f * tam;
+			timeToAnswer = baseTimeToAnswer + 0.2f * wordCount;
 			
 			CheckForPassives();
 			
@@ -485,7 +485,7 @@ public class MultipleSelection : MonoBehaviour {
 		GetComponent<CanvasMS>().FreezeClockTrigger(true);
 		// Saves the current time, including its per-question bonus, as the base, so the next
 		// question's time is built from that larger value.
-		tta = timeToAnswer;
+		baseTimeToAnswer = timeToAnswer;
 		isTimeOn = false;
 		isTimeFreezed = true;
 		unfreeze = StartCoroutine(UnfreezeTime(amount));
