@@ -425,24 +425,24 @@ public class MultipleSelection : MonoBehaviour {
 		
 		//If it is upper the middle of tower, you win fixed coins
 		if (currentFloor >= maxFloors/2) {
-			int fixedCoins = maxFloors - currentFloor;
-			if (fixedCoins > 0) {
-				fixedCoins = (maxQuestionsPerFloor * coinsPerQuestion) / fixedCoins;
+			int fixedReward = maxFloors - currentFloor;
+			if (fixedReward > 0) {
+				fixedReward = (maxQuestionsPerFloor * coinsPerQuestion) / fixedReward;
 			}
 			else {
-				fixedCoins = (maxQuestionsPerFloor * coinsPerQuestion);
+				fixedReward = (maxQuestionsPerFloor * coinsPerQuestion);
 			}
-			GiveCoins(fixedCoins);
+			GiveCoins(fixedReward);
 			
 			//And exp for the 	same
-			fixedCoins = maxFloors - currentFloor;
-			if (fixedCoins > 0) {
-				fixedCoins = (maxQuestionsPerFloor * experiencePerQuestion) / fixedCoins;
+			fixedReward = maxFloors - currentFloor;
+			if (fixedReward > 0) {
+				fixedReward = (maxQuestionsPerFloor * experiencePerQuestion) / fixedReward;
 			}
 			else {
-				fixedCoins = (maxQuestionsPerFloor * experiencePerQuestion);
+				fixedReward = (maxQuestionsPerFloor * experiencePerQuestion);
 			}
-			GiveExp(fixedCoins);
+			GiveExp(fixedReward);
 			
 		}
 		
