@@ -171,9 +171,9 @@ public class SiegeQuestions : MonoBehaviour
 
 
         // новый таймер
-        int cantidadEspacios = myQuestions[randomQuestion].statement.Split(' ').Length;
+        int cantidadPalabras = myQuestions[randomQuestion].statement.Split(' ').Length;
         // Longer statements get more time, e.g. 10 words give 8 + 3.5 = 11.5 seconds.
-        timeForAnswer = 8.0f + 0.35f * cantidadEspacios;
+        timeForAnswer = 8.0f + 0.35f * cantidadPalabras;
 
         t = 0f;
         asking = true;
