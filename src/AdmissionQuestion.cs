@@ -207,9 +207,9 @@ public class AdmissionQuestion : MonoBehaviour
         pressed = true;
 
         // Example: 7 correct out of 10 gives 70. The result is floored, so 6 out of 9 gives 66.
-        float num = answeredQuestions;
-        float den = totalAmountOfQuestions;
-        hitPercentaje = Mathf.Floor((num / den) * 100);
+        float correct = answeredQuestions;
+        float total = totalAmountOfQuestions;
+        hitPercentaje = Mathf.Floor((correct / total) * 100);
 
         GetComponent<AdmissionCanvas>().SetEndTrigger();
         StartCoroutine(GiveFloorStuff(3f));
