@@ -37,7 +37,7 @@ public class QuestionImageControl : MonoBehaviour {
     }
 
     IEnumerator DownloadImg(Pimages img) {
-        Texture2D t = new Texture2D(1 , 1);
+        Texture2D texture = new Texture2D(1 , 1);
         string url = IdentificarConexion.singleton.config.host + "/files/image/name/" + System.Uri.EscapeDataString(img.image_dir) + "/" + System.Uri.EscapeDataString(img.name);
         
         WWW www = new WWW(url);
@@ -46,10 +46,10 @@ public class QuestionImageControl : MonoBehaviour {
         
         // Load errors are not checked. On failure the texture keeps whatever LoadImageIntoTexture
         // leaves in it.
-        www.LoadImageIntoTexture(t);
+        www.LoadImageIntoTexture(texture);
         www.Dispose();
         
-        Sprite sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         
         // The previous image's sprite and texture are released once a new one replaces them.
         if (lastSprite != null) {
@@ -69,24 +69,24 @@ public class QuestionImageControl : MonoBehaviour {
         
         // Wide image: fills the parent width and shrinks if the height would overflow. A 400x200
         // image in a 300x100 parent first gets 300x150, then 200x100.
-        if (t.height < t.width) {
-            aspecto = (float)t.height / (float)t.width;
+        if (texture.height < texture.width) {
+            aspecto = (float)texture.height / (float)texture.width;
             
             width =  parentTrans.sizeDelta.x ;
             height  = width * aspecto;
             if (height > parentTrans.sizeDelta.y) {
                 height = parentTrans.sizeDelta.y;
-                aspecto = (float)t.width / (float)t.height;
+                aspecto = (float)texture.width / (float)texture.height;
                 width = height * aspecto;
             }
-        } else if (t.height > t.width) {
-            aspecto = (float)t.width / (float)t.height;
+        } else if (texture.height > texture.width) {
+            aspecto = (float)texture.width / (float)texture.height;
 
             height = parentTrans.sizeDelta.y ;
             width = height * aspecto ;
             if (width > parentTrans.sizeDelta.x) {
                 width = parentTrans.sizeDelta.x;
-                aspecto = (float)t.height / (float)t.width;
+                aspecto = (float)texture.height / (float)texture.width;
                 height = width * aspecto;
             }
         } else {
