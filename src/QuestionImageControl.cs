@@ -70,23 +70,23 @@ public class QuestionImageControl : MonoBehaviour {
         // Wide image: fills the parent width and shrinks if the height would overflow. A 400x200
         // image in a 300x100 parent first gets 300x150, then 200x100.
         if (texture.height < texture.width) {
-            aspecto = (float)texture.height / (float)texture.width;
+            aspecto = (float)texture.height / texture.width;
             
             width =  parentTrans.sizeDelta.x ;
             height  = width * aspecto;
             if (height > parentTrans.sizeDelta.y) {
                 height = parentTrans.sizeDelta.y;
-                aspecto = (float)texture.width / (float)texture.height;
+                aspecto = (float)texture.width / texture.height;
                 width = height * aspecto;
             }
         } else if (texture.height > texture.width) {
-            aspecto = (float)texture.width / (float)texture.height;
+            aspecto = (float)texture.width / texture.height;
 
             height = parentTrans.sizeDelta.y ;
             width = height * aspecto ;
             if (width > parentTrans.sizeDelta.x) {
                 width = parentTrans.sizeDelta.x;
-                aspecto = (float)texture.height / (float)texture.width;
+                aspecto = (float)texture.height / texture.width;
                 height = width * aspecto;
             }
         } else {
