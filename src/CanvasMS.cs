@@ -167,7 +167,7 @@ public class CanvasMS : MonoBehaviour {
 		questionAnim.SetBool("NewFloor",false);
 	}
 	
-	public void FreezeClockTrigger(bool b) {
-		freezeSandWatch.enabled = b;
+	public void FreezeClockTrigger(bool frozen) {
+		freezeSandWatch.enabled = frozen;
 	}
 }

@@ -113,12 +113,12 @@ public class FloorCanvas : MonoBehaviour
         }
     }
 
-    public void SetItem(int itemIndex, GameObject x)
+    public void SetItem(int itemIndex, GameObject panel)
     {
         Item item = possibleItems[itemIndex];
-        Button btn = x.GetComponentInChildren<Button>();
-        x.GetComponentInChildren<ItemImageFinder>().GetComponent<Image>().sprite = btn.gameObject.GetComponentInParent<ItemImageCtrl>().GetItemSprite(item.itemName);
-        x.GetComponentInChildren<TextMeshProUGUI>().SetText(item.itemName);
+        Button btn = panel.GetComponentInChildren<Button>();
+        panel.GetComponentInChildren<ItemImageFinder>().GetComponent<Image>().sprite = btn.gameObject.GetComponentInParent<ItemImageCtrl>().GetItemSprite(item.itemName);
+        panel.GetComponentInChildren<TextMeshProUGUI>().SetText(item.itemName);
         // Only "powerup" items are given to the player here. Coin and exp panels show floor totals
         // after 1 s, once each per ShowItems call.
         if (item.type.Equals("powerup"))
@@ -130,7 +130,7 @@ public class FloorCanvas : MonoBehaviour
             if (item.type.Equals("coin"))
             {
                 if (!coinsShown) {
-                    StartCoroutine(WaitAndShowCoins(x));
+                    StartCoroutine(WaitAndShowCoins(panel));
                     coinsShown = true;
                 }
             }
@@ -138,22 +138,22 @@ public class FloorCanvas : MonoBehaviour
             {
                 if (item.type.Equals("exp") && !expShown)
                 {
-                    StartCoroutine(WaitAndShowExp(x));
+                    StartCoroutine(WaitAndShowExp(panel));
                     expShown = true;
                 }
             }
         }
     }
 
-    public IEnumerator WaitAndShowCoins(GameObject x)
+    public IEnumerator WaitAndShowCoins(GameObject panel)
     {
         yield return new WaitForSeconds(1);
-        x.GetComponentInChildren<TextMeshProUGUI>().SetText("Monedas: " + MultipleSelection.tempFloorCoins);
+        panel.GetComponentInChildren<TextMeshProUGUI>().SetText("Monedas: " + MultipleSelection.tempFloorCoins);
     }
 
-    public IEnumerator WaitAndShowExp(GameObject x)
+    public IEnumerator WaitAndShowExp(GameObject panel)
     {
         yield return new WaitForSeconds(1);
-        x.GetComponentInChildren<TextMeshProUGUI>().SetText("Experiencia: " + MultipleSelection.tempExp);
+        panel.GetComponentInChildren<TextMeshProUGUI>().SetText("Experiencia: " + MultipleSelection.tempExp);
     }
 }

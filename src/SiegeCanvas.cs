@@ -133,9 +133,9 @@ public class SiegeCanvas : MonoBehaviour
     /// </summary>
     public void ShowItem(string name, string iconName, string quantity)
     {
-        GameObject j = Instantiate(rewardCanvas);
+        GameObject popup = Instantiate(rewardCanvas);
 
-        j.GetComponent<ItemsForShowController>().SetParameters(name, iconName, quantity);
+        popup.GetComponent<ItemsForShowController>().SetParameters(name, iconName, quantity);
     }
 
     public void ShowEnd(bool victory)
