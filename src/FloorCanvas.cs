@@ -92,8 +92,7 @@ public class FloorCanvas : MonoBehaviour
         chestItems.Add(5);
         for (int i = 0; i < chestItems.Count; i++)
         {
-            Transform parent = transform.parent;
-            GameObject cloned = Instantiate(itemPanel, parent);
+            GameObject cloned = Instantiate(itemPanel, transform.parent);
             SetItem(chestItems[i], cloned);
 
             if(i == 0)
@@ -106,8 +105,7 @@ public class FloorCanvas : MonoBehaviour
         if(MultipleSelection.myInstance.mapTowerUnlocked)
         {
             Debug.Log("istanciando la imagen de la nueva torre");
-            Transform parent = transform.parent;
-            GameObject cloned = Instantiate(itemPanel, parent);
+            GameObject cloned = Instantiate(itemPanel, transform.parent);
             cloned.GetComponentInChildren<ItemImageFinder>().GetComponent<Image>().sprite = newTowerSprite;
             cloned.GetComponentInChildren<TextMeshProUGUI>().SetText("Nueva Torre");
         }
