@@ -60,18 +60,18 @@ public class Pila
             vacia = true;
             return null;
         }
-        Instrucciones ins = instrucciones[0];
+        Instrucciones primera = instrucciones[0];
 
-        Instrucciones[] inst = new Instrucciones[instrucciones.Length - 1];
-        for(int i = 0; i < inst.Length;i++)
+        Instrucciones[] resto = new Instrucciones[instrucciones.Length - 1];
+        for(int i = 0; i < resto.Length;i++)
         {
-            inst[i] = instrucciones[i + 1];
+            resto[i] = instrucciones[i + 1];
         }
-        instrucciones = inst;
+        instrucciones = resto;
         if(instrucciones.Length < 1)
         {
             vacia = true;
         }
-        return ins;
+        return primera;
     }
 }
