@@ -85,7 +85,7 @@ public class SiegeQuestions : MonoBehaviour
         {
             // Simulation fills ten empty questions, ready at once.
             myQuestions = new Pquestion[10];
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < myQuestions.Length; i++)
             {
                 Pquestion q = new Pquestion();
                 q.statement = string.Empty;
