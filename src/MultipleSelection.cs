@@ -42,7 +42,7 @@ public class MultipleSelection : MonoBehaviour {
 	public float timeToShowAnswer = 1f;
 	public float timeToKeepShowingAnswer = 2f;
 	public float timeForNewQuestion = 4f;
-	float tta;
+	float baseTimeToAnswer;
 	
 	[Header("Floor")]
 	public GeneralCanvas generalCanvas;
@@ -112,7 +112,7 @@ public class MultipleSelection : MonoBehaviour {
 		
 		lastQuestions = new List<Pquestion>();
 		// Keeps the base answer time, because timeToAnswer is rebuilt for every question.
-		tta = timeToAnswer;
+		baseTimeToAnswer = timeToAnswer;
 		ps = Player.singleton.gameObject.GetComponent<PlayerStatistic>();
 		floorPanel = generalCanvas.floorPanel.GetComponent<FloorCanvas>();
 		
@@ -170,7 +170,7 @@ public class MultipleSelection : MonoBehaviour {
 				while(myQuestions[randomQuestion].image.id != 0 && !ConnectionUIChecker.singleton.GetIsCon()) {
 					// If every question has an image and there is no connection, this loop never
 					// ends.
-					randomQuestion = randomQuestion = UnityEngine.Random.Range(0, myQuestions.Length);
+					randomQuestion = UnityEngine.Random.Range(0, myQuestions.Length);
 				}
 			}
 			
@@ -181,10 +181,10 @@ public class MultipleSelection : MonoBehaviour {
 				QuestionImageControl.singleton.ChangeImage(myQuestions[randomQuestion].image);
 			}
 			
-			int tam = myQuestions[randomQuestion].statement.Split(' ').Length;
+			int wordCount = myQuestions[randomQuestion].statement.Split(' ').Length;
 			// Gives 0.2 s per word on top of the base. With a 10 s base and 12 words that is 12.4
 			// s, doubled again by the time-buff passive.
-			timeToAnswer = tta + 0.2f * tam;
+			timeToAnswer = baseTimeToAnswer + 0.2f * wordCount;
 			
 			CheckForPassives();
 			
@@ -235,10 +235,10 @@ public class MultipleSelection : MonoBehaviour {
 		yield return new WaitForSeconds(wait);
 		GetComponent<CanvasMS>().PaintCorrectAnswer(myQuestions[randomQuestion].answer - 1);
 		if (answerSound) {
-			GameObject tempObj = Instantiate(correctAnswerSound) as GameObject;
+			GameObject tempObj = Instantiate(correctAnswerSound);
 			Destroy(tempObj, 4f);
 		} else {
-			GameObject tempObj = Instantiate(wrongAnswerSound) as GameObject;
+			GameObject tempObj = Instantiate(wrongAnswerSound);
 			Destroy(tempObj, 4f);
 		}
 		answerSound = false;
@@ -274,7 +274,7 @@ public class MultipleSelection : MonoBehaviour {
 		// Divides by the floor size, not by the number of answers. Skipped questions add no time.
 		meanAnswerTime = sumAnswerTime / maxQuestionsPerFloor;
 		
-		hitPercentaje = Mathf.Floor(((float)answeredQuestions / (float)maxQuestionsPerFloor) * 100);
+		hitPercentaje = Mathf.Floor(((float)answeredQuestions / maxQuestionsPerFloor) * 100);
 
 		// Each correct answer earns full experience and each wrong one half. On floor 2 with 3
 		// correct, 2 wrong and 25 per question: (75+50)*2 - 25*2 = 200.
@@ -425,29 +425,29 @@ public class MultipleSelection : MonoBehaviour {
 		
 		//If it is upper the middle of tower, you win fixed coins
 		if (currentFloor >= maxFloors/2) {
-			int fixedCoins = maxFloors - currentFloor;
-			if (fixedCoins > 0) {
-				fixedCoins = (maxQuestionsPerFloor * coinsPerQuestion) / fixedCoins;
+			int fixedReward = maxFloors - currentFloor;
+			if (fixedReward > 0) {
+				fixedReward = (maxQuestionsPerFloor * coinsPerQuestion) / fixedReward;
 			}
 			else {
-				fixedCoins = (maxQuestionsPerFloor * coinsPerQuestion);
+				fixedReward = (maxQuestionsPerFloor * coinsPerQuestion);
 			}
-			GiveCoins(fixedCoins);
+			GiveCoins(fixedReward);
 			
 			//And exp for the 	same
-			fixedCoins = maxFloors - currentFloor;
-			if (fixedCoins > 0) {
-				fixedCoins = (maxQuestionsPerFloor * experiencePerQuestion) / fixedCoins;
+			fixedReward = maxFloors - currentFloor;
+			if (fixedReward > 0) {
+				fixedReward = (maxQuestionsPerFloor * experiencePerQuestion) / fixedReward;
 			}
 			else {
-				fixedCoins = (maxQuestionsPerFloor * experiencePerQuestion);
+				fixedReward = (maxQuestionsPerFloor * experiencePerQuestion);
 			}
-			GiveExp(fixedCoins);
+			GiveExp(fixedReward);
 			
 		}
 		
 		floorPanel.ShowItems(floorItems);
-		GameObject tempObj = Instantiate(trumpetSound) as GameObject;
+		GameObject tempObj = Instantiate(trumpetSound);
 		Destroy(tempObj, 4f);
 	}
 	
@@ -485,7 +485,7 @@ public class MultipleSelection : MonoBehaviour {
 		GetComponent<CanvasMS>().FreezeClockTrigger(true);
 		// Saves the current time, including its per-question bonus, as the base, so the next
 		// question's time is built from that larger value.
-		tta = timeToAnswer;
+		baseTimeToAnswer = timeToAnswer;
 		isTimeOn = false;
 		isTimeFreezed = true;
 		unfreeze = StartCoroutine(UnfreezeTime(amount));

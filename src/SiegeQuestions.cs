@@ -85,7 +85,7 @@ public class SiegeQuestions : MonoBehaviour
         {
             // Simulation fills ten empty questions, ready at once.
             myQuestions = new Pquestion[10];
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < myQuestions.Length; i++)
             {
                 Pquestion q = new Pquestion();
                 q.statement = string.Empty;
@@ -171,9 +171,9 @@ public class SiegeQuestions : MonoBehaviour
 
 
         // новый таймер
-        int cantidadEspacios = myQuestions[randomQuestion].statement.Split(' ').Length;
+        int cantidadPalabras = myQuestions[randomQuestion].statement.Split(' ').Length;
         // Longer statements get more time, e.g. 10 words give 8 + 3.5 = 11.5 seconds.
-        timeForAnswer = 8.0f + 0.35f * cantidadEspacios;
+        timeForAnswer = 8.0f + 0.35f * cantidadPalabras;
 
         t = 0f;
         asking = true;
