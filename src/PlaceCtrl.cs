@@ -18,8 +18,8 @@ public class PlaceCtrl : MonoBehaviour
 
     PlayerStatistic ps;
 
-    Vector3 distancia;
-    float dista;
+    Vector3 posicionInicial;
+    float distancia;
 
     private void Awake()
     {
@@ -57,16 +57,16 @@ public class PlaceCtrl : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            distancia = Input.mousePosition;
+            posicionInicial = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
             RaycastHit hit;
-            dista = (Input.mousePosition - distancia).magnitude;
+            distancia = (Input.mousePosition - posicionInicial).magnitude;
 
             // Drags longer than 100 pixels do not count as taps.
-            if (dista > 100f)
+            if (distancia > 100f)
                 return;
 
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -82,30 +82,30 @@ public class PlaceCtrl : MonoBehaviour
 
                     if (hit.transform.GetComponent<TicketCtrl>().needsTicket)
                     {
-                        int tI = hit.transform.GetComponent<TicketCtrl>().GetTicketNumber();
+                        int ticketIndex = hit.transform.GetComponent<TicketCtrl>().GetTicketNumber();
 
                         // Earlier actions are cleared first, so without a matching item the button
                         // does nothing.
                         myPlaces[placeObjName].enterButton.onClick.RemoveAllListeners();
-                        if (ps.amountOfItems[tI] > 0)
+                        if (ps.amountOfItems[ticketIndex] > 0)
                         {
                             // Listeners run in the order added: the ticket is spent, then the
                             // scene changes.
-                            myPlaces[placeObjName].enterButton.onClick.AddListener(() => ps.SubstractItemToPlayer(tI));
+                            myPlaces[placeObjName].enterButton.onClick.AddListener(() => ps.SubstractItemToPlayer(ticketIndex));
                             myPlaces[placeObjName].enterButton.onClick.AddListener(() => hit.transform.gameObject.GetComponent<SceneCtrl>().ChangeScene(hit.transform.gameObject.GetComponent<SceneCtrl>().waitSceneName));
 
                             if (placeObjName.Contains("Asedio"))
                             {
                                 // The last character of the name is read as a one-digit number, so
                                 // names have to end in 0 to 9; siege n reports n + 5.
-                                int sI = int.Parse(placeObjName.Substring(placeObjName.Length - 1, 1));
-                                myPlaces[placeObjName].enterButton.onClick.AddListener(() => Player.singleton.inGameStats.UpdateLasSiegePlayer(sI + 5));
+                                int siegeIndex = int.Parse(placeObjName.Substring(placeObjName.Length - 1, 1));
+                                myPlaces[placeObjName].enterButton.onClick.AddListener(() => Player.singleton.inGameStats.UpdateLasSiegePlayer(siegeIndex + 5));
                             }
                             else if (placeObjName.Contains("Sp"))
                             {
                                 // For road places the trailing digit is offset by 8.
-                                int rI = int.Parse(placeObjName.Substring(placeObjName.Length -1, 1));
-                                myPlaces[placeObjName].enterButton.onClick.AddListener(() => Player.singleton.inGameStats.UpdateLasRoadPlayer(rI + 8));
+                                int roadIndex = int.Parse(placeObjName.Substring(placeObjName.Length -1, 1));
+                                myPlaces[placeObjName].enterButton.onClick.AddListener(() => Player.singleton.inGameStats.UpdateLasRoadPlayer(roadIndex + 8));
                             }
                         }
                     }
@@ -114,8 +114,8 @@ public class PlaceCtrl : MonoBehaviour
                         myPlaces[placeObjName].enterButton.onClick.RemoveAllListeners();
                         myPlaces[placeObjName].enterButton.onClick.AddListener(() => hit.transform.gameObject.GetComponent<SceneCtrl>().LoadTower());
                         // Free places also need a trailing digit, which is passed as given.
-                        int tI = int.Parse(placeObjName.Substring(placeObjName.Length - 1, 1));
-                        myPlaces[placeObjName].enterButton.onClick.AddListener(() => Player.singleton.inGameStats.UpdateLasTowerPlayer(tI));
+                        int towerIndex = int.Parse(placeObjName.Substring(placeObjName.Length - 1, 1));
+                        myPlaces[placeObjName].enterButton.onClick.AddListener(() => Player.singleton.inGameStats.UpdateLasTowerPlayer(towerIndex));
                     }
                 }
             }
