@@ -20,10 +20,10 @@ public class PlaceCanvas : MonoBehaviour
         // newest one to wake becomes the singleton.
         if (PlaceCanvasControl.singleton == null)
         {
-            GameObject b = new GameObject();
-            b.name = "ControlMorion";
-            b.AddComponent<PlaceCanvasControl>();
-            Instantiate(b);
+            GameObject goControl = new GameObject();
+            goControl.name = "ControlMorion";
+            goControl.AddComponent<PlaceCanvasControl>();
+            Instantiate(goControl);
         }
     }
 
