@@ -32,8 +32,7 @@ public class ItemArmeria : MonoBehaviour {
         now = DateTime.Now;
         // The saved cooldown end is keyed by "TC" plus the item name. If nothing is saved it
         // defaults to now, so the item starts available.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("TC"+itemName, now.ToBinary().ToString()));
-        myDate = DateTime.FromBinary(temp);
+        myDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("TC"+itemName, now.ToBinary().ToString())));
         StartCoroutine(CalculateRemainingTime());
     }
     public IEnumerator CalculateRemainingTime()
@@ -65,7 +64,6 @@ public class ItemArmeria : MonoBehaviour {
                 TimeSpan span = myDate.Subtract(DateTime.Now);
                 int hours = span.Hours;
                 int min = span.Minutes;
-                int sec = span.Seconds;
                 itemButton.interactable = false;
                 if (span.Days > 0)
                 {
