@@ -248,8 +248,7 @@ public class LoginCanvasController : MonoBehaviour
 
     public void OnInstitutionInputChange(string filter)
     {
-        IEnumerable<string> regex = insti.Where(ins => Regex.IsMatch(ins, "(?i)(^.*" + Regex.Escape(filter) + ".*$)"));
-        List<string> instit = regex.ToList();
+        List<string> instit = insti.Where(ins => Regex.IsMatch(ins, "(?i)(^.*" + Regex.Escape(filter) + ".*$)")).ToList();
         DeleteInstitutionsList();
         SetInstitutions(instit);
     }
