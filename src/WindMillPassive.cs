@@ -38,11 +38,11 @@ public class WindMillPassive : MonoBehaviour
         StartCoroutine(CalculateRemainingTime());
     }
 
-    public void GiveExpToPlayer(int eA)
+    public void GiveExpToPlayer(int expToGive)
     {
-        Debug.Log("ExpToGive: " + eA);
+        Debug.Log("ExpToGive: " + expToGive);
 
-        ps.AddExpToPlayer(eA);
+        ps.AddExpToPlayer(expToGive);
         ticketButton.interactable = false;
 
         now = DateTime.Now;
