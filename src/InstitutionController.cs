@@ -14,8 +14,8 @@ public class InstitutionController : MonoBehaviour
     List<bool> activatedBuildings;
     public LayerMask buildingMask;
 
-    Vector3 distancia;
-    float dista;
+    Vector3 posicionPulsacion;
+    float distancia;
 
     IEnumerator Start()
     {
@@ -34,16 +34,16 @@ public class InstitutionController : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            distancia = Input.mousePosition;
+            posicionPulsacion = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
             // A press and release more than 100 pixels apart is treated as a camera drag, not a
             // tap.
-            dista = (Input.mousePosition - distancia).magnitude;
+            distancia = (Input.mousePosition - posicionPulsacion).magnitude;
 
-            if (dista > 100f)
+            if (distancia > 100f)
                 return;
 
             RaycastHit hit;
@@ -80,12 +80,12 @@ public class InstitutionController : MonoBehaviour
         }
     }
 
-    void ShowBuildingInfo(GameObject b)
+    void ShowBuildingInfo(GameObject building)
     {
         insti.SetBuildings();
         activatedBuildings = insti.unlockedPassives;
 
-        BuildingCanvas bc = b.GetComponentInChildren<BuildingCanvas>();
+        BuildingCanvas bc = building.GetComponentInChildren<BuildingCanvas>();
         bc.ShowBuildingInfo(bc.gameObject);
     }
 }
