@@ -25,19 +25,19 @@ public class PlayerHouseCreator : MonoBehaviour
         // radius 10 with spacing 2 gives about 31.4, which rounds to 31.
         float possibleHouses = radius * 2 * Mathf.PI / houseRadius;
 
-        int ph = Mathf.RoundToInt(possibleHouses);
+        int housesThatFit = Mathf.RoundToInt(possibleHouses);
 
         // The angle step uses the unrounded count, so the houses are spread evenly over the full
         // circle.
-        float angle = (Mathf.PI * 2) / possibleHouses;
+        float angleStep = (Mathf.PI * 2) / possibleHouses;
 
-        float ang = 0;
+        float angle = 0;
 
         int remainingHouses = 0;
 
-        if(quantity > ph)
+        if(quantity > housesThatFit)
         {
-            remainingHouses = ph;
+            remainingHouses = housesThatFit;
         }
         else
         {
@@ -46,22 +46,22 @@ public class PlayerHouseCreator : MonoBehaviour
 
         for (int i = 0; i < remainingHouses; i++)
         {
-            float xPos = radius * Mathf.Cos(ang);
-            float zPos = radius * Mathf.Sin(ang);
+            float xPos = radius * Mathf.Cos(angle);
+            float zPos = radius * Mathf.Sin(angle);
             GameObject houseQueClono = Instantiate(house, fixedPositioner.transform.position + Vector3.right * xPos + Vector3.forward * zPos, Quaternion.identity);
             // Names run 1, 2, 3 across every ring, because count is a field; HouseCanvas parses
             // this name to find the player.
             houseQueClono.name = string.Empty + count;
             houseQueClono.SetActive(true);
             count++;
-            ang += angle;
+            angle += angleStep;
             yield return new WaitForSeconds(timeBetweenInstantiations);
         }
 
-        if (quantity - ph > 0)
+        if (quantity - housesThatFit > 0)
         {
             // Houses that do not fit go onto a wider ring, each one augmentedRadius further out.
-            StartCoroutine(CreateAwesomeHouses(quantity - ph, radius + augmentedRadius));
+            StartCoroutine(CreateAwesomeHouses(quantity - housesThatFit, radius + augmentedRadius));
         }
     }
 }
