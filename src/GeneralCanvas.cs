@@ -7,8 +7,8 @@ public class GeneralCanvas : MonoBehaviour
     /// <summary>
     /// Shows or hides the floor panel.
     /// </summary>
-    public void SetFloorPanel(bool how)
+    public void SetFloorPanel(bool show)
     {
-        floorPanel.SetActive(how);
+        floorPanel.SetActive(show);
     }
 }

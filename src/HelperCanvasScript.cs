@@ -18,9 +18,9 @@ public class HelperCanvasScript : MonoBehaviour
         anim = GetComponent<Animator>();
     }
 
-    public void ToggleSideScroll(bool b)
+    public void ToggleSideScroll(bool show)
     {
-        anim.SetBool("Show", b);
+        anim.SetBool("Show", show);
     }
 
     // Update is called once per frame

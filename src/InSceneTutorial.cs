@@ -99,9 +99,9 @@ public class InSceneTutorial : MonoBehaviour
         }
     }
 
-    IEnumerator WaitAndShow(float t)
+    IEnumerator WaitAndShow(float delay)
     {
-        yield return new WaitForSeconds(t);
+        yield return new WaitForSeconds(delay);
 
         anim.SetBool("Show", true);
 

@@ -11,12 +11,12 @@ public class LoadingScreenTips : MonoBehaviour
     void Start()
     {
         //Tip Order
-        int t = PlayerPrefs.GetInt("tip", 0);
+        int tipIndex = PlayerPrefs.GetInt("tip", 0);
         
-        text.text = tips[t];
+        text.text = tips[tipIndex];
 
-        t = (t + 1) % tips.Length;
+        tipIndex = (tipIndex + 1) % tips.Length;
 
-        PlayerPrefs.SetInt("tip", t);
+        PlayerPrefs.SetInt("tip", tipIndex);
     }
 }
