@@ -55,10 +55,9 @@ public class HelperCanvasScript : MonoBehaviour
                 Vector2 moved = nextPos - startPos;
                 startPos = nextPos;
 
-                float mod = moved.sqrMagnitude;
                 // The swipe must exceed the squared-distance threshold and stay within the
                 // vertical limit. A right swipe hides the panel and a left swipe shows it.
-                if (mod > minimunDistanceSqr && Mathf.Abs(moved.y) < maximunMovementY)
+                if (moved.sqrMagnitude > minimunDistanceSqr && Mathf.Abs(moved.y) < maximunMovementY)
                 {
                     if (moved.x > 0)
                     {

@@ -150,7 +150,6 @@ public class Institution : MonoBehaviour
     public int CalculateInstitutionLevel(Pplayer[] players)
     {
         bool found = false;
-        int insLvl = -1;
         int i = 0;
 
         do
@@ -171,7 +170,6 @@ public class Institution : MonoBehaviour
             i -= 1;
         }
 
-        insLvl = i + 1;
-        return insLvl;
+        return i + 1;
     }
 }
