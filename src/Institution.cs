@@ -106,10 +106,10 @@ public class Institution : MonoBehaviour
         unlockedPassives[instLevel - 1] = true;
     }
 
-    public bool HasPassive(buildings timeBuffBuilding)
+    public bool HasPassive(buildings building)
     {
         // A building not in the list gives -1, and the lookup then throws.
-        int myBuildingIndex = institutionBuildings.IndexOf(timeBuffBuilding);
+        int myBuildingIndex = institutionBuildings.IndexOf(building);
 
         return unlockedPassives[myBuildingIndex];
     }
