@@ -18,9 +18,9 @@ public class HelperCanvasScript : MonoBehaviour
         anim = GetComponent<Animator>();
     }
 
-    public void ToggleSideScroll(bool b)
+    public void ToggleSideScroll(bool show)
     {
-        anim.SetBool("Show", b);
+        anim.SetBool("Show", show);
     }
 
     // Update is called once per frame
@@ -55,10 +55,9 @@ public class HelperCanvasScript : MonoBehaviour
                 Vector2 moved = nextPos - startPos;
                 startPos = nextPos;
 
-                float mod = moved.sqrMagnitude;
                 // The swipe must exceed the squared-distance threshold and stay within the
                 // vertical limit. A right swipe hides the panel and a left swipe shows it.
-                if (mod > minimunDistanceSqr && Mathf.Abs(moved.y) < maximunMovementY)
+                if (moved.sqrMagnitude > minimunDistanceSqr && Mathf.Abs(moved.y) < maximunMovementY)
                 {
                     if (moved.x > 0)
                     {

@@ -106,10 +106,10 @@ public class Institution : MonoBehaviour
         unlockedPassives[instLevel - 1] = true;
     }
 
-    public bool HasPassive(buildings timeBuffBuilding)
+    public bool HasPassive(buildings building)
     {
         // A building not in the list gives -1, and the lookup then throws.
-        int myBuildingIndex = institutionBuildings.IndexOf(timeBuffBuilding);
+        int myBuildingIndex = institutionBuildings.IndexOf(building);
 
         return unlockedPassives[myBuildingIndex];
     }
@@ -150,7 +150,6 @@ public class Institution : MonoBehaviour
     public int CalculateInstitutionLevel(Pplayer[] players)
     {
         bool found = false;
-        int insLvl = -1;
         int i = 0;
 
         do
@@ -171,7 +170,6 @@ public class Institution : MonoBehaviour
             i -= 1;
         }
 
-        insLvl = i + 1;
-        return insLvl;
+        return i + 1;
     }
 }
