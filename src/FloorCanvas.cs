@@ -48,15 +48,15 @@ public class FloorCanvas : MonoBehaviour
     /// <summary>
     /// Only button 0 drives the continue arrow's alpha.
     /// </summary>
-    public void SetFloorButton(int index, bool how)
+    public void SetFloorButton(int index, bool interactable)
     {
-        floorButtons[index].interactable = how;
+        floorButtons[index].interactable = interactable;
 
-        if(index == 0 && how)
+        if(index == 0 && interactable)
         {
             continueArrow.color = new Color(continueArrow.color.r, continueArrow.color.g, continueArrow.color.b, 255);
         }
-        else if (index == 0 && !how)
+        else if (index == 0 && !interactable)
         {
             continueArrow.color = new Color(continueArrow.color.r, continueArrow.color.g, continueArrow.color.b, 0);
         }

@@ -18,7 +18,7 @@ public class PlaceCtrl : MonoBehaviour
 
     PlayerStatistic ps;
 
-    Vector3 posicionInicial;
+    Vector3 posicionPulsacion;
     float distancia;
 
     private void Awake()
@@ -57,13 +57,13 @@ public class PlaceCtrl : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            posicionInicial = Input.mousePosition;
+            posicionPulsacion = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
             RaycastHit hit;
-            distancia = (Input.mousePosition - posicionInicial).magnitude;
+            distancia = (Input.mousePosition - posicionPulsacion).magnitude;
 
             // Drags longer than 100 pixels do not count as taps.
             if (distancia > 100f)
