@@ -28,9 +28,7 @@ public class EventTimer : MonoBehaviour
         
         // The PlayerPrefs key is the item index as text. With no saved value the default is now,
         // so the ticket is available on first run.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString(string.Empty + itemIndex, now.ToBinary().ToString()));
-        
-        myDate = DateTime.FromBinary(temp);
+        myDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(string.Empty + itemIndex, now.ToBinary().ToString())));
 
         StartCoroutine(CalculateRemainingTime());
     }

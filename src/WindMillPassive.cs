@@ -31,9 +31,7 @@ public class WindMillPassive : MonoBehaviour
         now = System.DateTime.Now;
 
         // Saved under one fixed key. With no saved value the reward is available at once.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("WindMillPassive", now.ToBinary().ToString()));
-
-        myDate = DateTime.FromBinary(temp);
+        myDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("WindMillPassive", now.ToBinary().ToString())));
 
         StartCoroutine(CalculateRemainingTime());
     }
