@@ -36,7 +36,7 @@ namespace Example
             {
                 Action build = builders[i];
                 string scene = SceneNames[i];
-                Engine.RegisterScene(scene, () => { build(); Decorate(scene); });
+                Engine.RegisterScene(scene, () => { PointerAt = null; build(); Decorate(scene); });
             }
             Engine.LoadNow("0Escena");
             Engine.Frame();

@@ -125,6 +125,12 @@ namespace Game.Tests
                     Engine.Frame();
                 }
                 Assert.False(anim.GetBool("Show"));
+                // Back from the map, whose drags look for world objects under the finger.
+                play.Open("MapButton");
+                play.Run("drag 500 500 700 600");
+                play.Open("MainMenuButton");
+                play.Run("drag 800 500 300 560");
+                Assert.True(play.Get<Animator>("SidePanel").GetBool("Show"));
             }
         }
 
