@@ -26,7 +26,6 @@ namespace Example
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset();
-            PointerAt = null;
             Settings = ScriptableObject.CreateInstance<ConfigurationFile>();
             JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Configuracion.json")), Settings);
             if (host != null) Settings.host = host;
